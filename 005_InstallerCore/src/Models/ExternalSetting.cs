@@ -1,0 +1,20 @@
+using System.Runtime.Serialization;
+
+namespace Installer.Core.Models
+{
+    [DataContract]
+    public class ExternalSetting
+    {
+        /// <summary>
+        /// Every member defaults to "Prod" when the setting file omits it.
+        /// </summary>
+        [DataMember]
+        public string EZServerConfig { get; set; } = "Prod";
+
+        [DataMember]
+        public string BFirstServerConfig { get; set; } = "Prod";
+
+        [DataMember]
+        public string LicenseManageServerConfig { get; set; } = "Prod";
+    }
+}
