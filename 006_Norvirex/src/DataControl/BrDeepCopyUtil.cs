@@ -1,5 +1,8 @@
-using System.IO;
-using System.Runtime.Serialization.Formatters.Binary;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace Norvirex.DataControl
 {
@@ -9,8 +12,8 @@ namespace Norvirex.DataControl
     internal static class BrDeepCopyUtil
     {
         /// <summary>
-        /// Deep copy by binary serialisation. Every type in the graph must be marked serialisable,
-        /// or Serialize throws.
+        /// Deep copy of every field in the graph, public or not, as binary serialisation made it;
+        /// an object reached twice is copied once.
         /// </summary>
         public static T DeepCloneForDataControl<T>( this T origin )
         {
@@ -27,14 +30,47 @@ namespace Norvirex.DataControl
     {
         public T DeepCopyProcess<T>( T origin )
         {
-            using (MemoryStream ms = new MemoryStream())
+            return (T)Copy(origin, new Dictionary<object, object>(ReferenceEqualityComparer.Instance));
+        }
+
+        private static object Copy(object origin, Dictionary<object, object> copies)
+        {
+            if (origin == null) { return null; }
+            Type type = origin.GetType();
+            if (type.IsPrimitive || type.IsEnum || origin is string || origin is decimal || origin is Type || origin is Delegate) { return origin; }
+            object copy;
+            if (copies.TryGetValue(origin, out copy)) { return copy; }
+            if (origin is Array array)
             {
-                BinaryFormatter bf = new BinaryFormatter();
-                bf.Serialize(ms, origin);
-                // The stream must be rewound before reading back what was just written.
-                ms.Position = 0;
-                return (T)bf.Deserialize(ms);
-            } 
+                Array arrayCopy = (Array)array.Clone();
+                copies[origin] = arrayCopy;
+                int[] index = new int[array.Rank];
+                for (long i = 0; i < array.LongLength; i++)
+                {
+                    long rest = i;
+                    for (int d = array.Rank - 1; d >= 0; d--) { index[d] = (int)(rest % array.GetLength(d)) + array.GetLowerBound(d); rest /= array.GetLength(d); }
+                    arrayCopy.SetValue(Copy(array.GetValue(index), copies), index);
+                }
+                return arrayCopy;
+            }
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+            {
+                // Rebuilt entry by entry, since a copied key may hash differently from its origin.
+                IDictionary dictionaryCopy = (IDictionary)Activator.CreateInstance(type, type.GetProperty("Comparer").GetValue(origin));
+                copies[origin] = dictionaryCopy;
+                foreach (DictionaryEntry entry in (IDictionary)origin) { dictionaryCopy.Add(Copy(entry.Key, copies), Copy(entry.Value, copies)); }
+                return dictionaryCopy;
+            }
+            copy = RuntimeHelpers.GetUninitializedObject(type);
+            copies[origin] = copy;
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    field.SetValue(copy, Copy(field.GetValue(origin), copies));
+                }
+            }
+            return copy;
         }
     }
 }

@@ -48,6 +48,13 @@ namespace Norvirex.DataControl {
             }) {
         }
 
+        /// <summary>
+        /// node and ua are set on the given config, or on a new one when it is null.
+        /// </summary>
+        public BrPhoenixControlImpl(string node, string ua, IBrSerioControlConfig configMaybeNull)
+            : this((configMaybeNull ?? new BrSerioControlImpl.Config()).setNodeName(node).setUA(ua)) {
+        }
+
         public BrPhoenixControlImpl(IBrSerioControlConfig config, bool trueIfSecure = true)
             : base(config, trueIfSecure) {
             capsFactory = createMyRequestFactory(BrMfpCapabilities.NAMESPACE_DICTIONARY);

@@ -29,6 +29,7 @@ namespace Norvirex.DataControl {
         Task<int> ExecuteNotifyDevStatus(BrNotifyDevStatus notifyDevStatus);
         Task<BrSerioEvent> ExecuteFetch();
         Task shutdown();
+        int getSessionId();
     }
 
     public interface IBrSerioControlConfig {

@@ -3,7 +3,6 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using Norvirex.IO.Http;
 using Norvirex.DataControl;
 using System.Linq;
 using System.Net.Http.Headers;
