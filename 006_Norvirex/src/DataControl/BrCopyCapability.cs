@@ -80,8 +80,6 @@ namespace Norvirex.DataControl
             LayoutOrientationCapability = new BrLayoutOrientationCapability();
             LayoutOrientationCapability.Get(parseManager);
 
-            // This capability uses the same element name as JobStatusAckUrlCapability, so both
-            // read the same node and hold the same values.
             JobFinAckUrlCapability = new BrJobFinAckUrlCapability();
             JobFinAckUrlCapability.Get(parseManager);
 

@@ -8,11 +8,7 @@ namespace Norvirex.DataControl
 
         #region BrCapabilityElement<TItems, TVal>
 
-        /// <summary>
-        /// The name is the same as the job-status capability's, so this reads the JobStatusAckUrl
-        /// element.
-        /// </summary>
-        protected override string Name => "JobStatusAckUrl";
+        protected override string Name => "JobFinAckUrl";
 
         #endregion
     }

@@ -129,7 +129,7 @@ namespace Norvirex.DataControl {
             var caps = BrDeepCopyUtil.DeepCloneForDataControl<BrMfpCapabilities>((BrMfpCapabilities)await getMfpCapabilities().ConfigureAwait(false));
             List<String> cList = new List<string>();
             for (int i = 0; i < withoutConstrained.Length; i++) {
-                cList.Add(withoutConstrained[i].ToString());
+                cList.Add(BrEnumDictionaries.ConstrainedTable[withoutConstrained[i]]);
             }
             try {
                 BrConstrainedHelper.removeConstrainedNodes(caps, cList);

@@ -71,7 +71,9 @@ namespace Norvirex.Connection.Network.DataControlHttp
                             if (userName != null && password != null)
                             {
                                 CredentialCache credential = new CredentialCache();
-                                credential.Add(uri, "Digest", new NetworkCredential(userName, password));
+                                // For the whole device (scheme, host and port), not only the first
+                                // request's path: /serio_smp and /phoenix share the one client.
+                                credential.Add(new Uri(uri.GetLeftPart(UriPartial.Authority)), "Digest", new NetworkCredential(userName, password));
                                 client.Credentials = credential;
                                 client.Proxy = null;
                             }

@@ -51,9 +51,13 @@ namespace Norvirex.Connection.Network.DataControlHttp
                     }
                     ServicePointManager.SecurityProtocol = 0;
                     HttpResponseMessage response = await client.SendAsync(mHttpRequestMessage).ConfigureAwait(false);
-                    // Any non-success status throws HttpRequestException, which the handler below
-                    // turns into a WebException.
-                    response.EnsureSuccessStatusCode();
+                    // Any non-success status becomes a WebException whose response carries the
+                    // status and the body, since callers read error details from the body.
+                    if (!response.IsSuccessStatusCode)
+                    {
+                        byte[] errorBody = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+                        throw new WebException(response.ReasonPhrase, null, WebExceptionStatus.ProtocolError, new BrHttpWebResponse { StatusCode = response.StatusCode, Body = errorBody });
+                    }
 
                     return new BrHttpResponse(response);
                 }

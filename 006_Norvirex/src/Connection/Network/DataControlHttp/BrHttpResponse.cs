@@ -71,11 +71,21 @@ namespace Norvirex.Connection.Network.DataControlHttp
     }
 
     /// <summary>
-    /// Carries the HTTP status on WebExceptions built from HttpRequestException. StatusCode is null
-    /// when no status was received.
+    /// Carries the HTTP status and body on WebExceptions built from error answers, and on those built
+    /// from HttpRequestException, where StatusCode is null when no status was received.
     /// </summary>
     public class BrHttpWebResponse : WebResponse
     {
         public HttpStatusCode? StatusCode { get; set; }
+
+        /// <summary>
+        /// The error answer's body; empty when none was received.
+        /// </summary>
+        public byte[] Body { get; set; }
+
+        public override Stream GetResponseStream()
+        {
+            return new MemoryStream(Body ?? new byte[0]);
+        }
     }
 }
