@@ -11,6 +11,7 @@ using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
+using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
@@ -100,7 +101,16 @@ namespace VendorWeb
                             while (!string.IsNullOrEmpty(ReadLine(s))) { }
                         }
                         var url = new Uri(target.StartsWith("/") ? $"{scheme}://{headers["host"]}{target}" : target);
-                        var (status, type, answer) = Answer(method, url, headers, body.ToArray(), peer);
+                        (int, string, string) reply;
+                        try
+                        {
+                            reply = Answer(method, url, headers, body.ToArray(), peer);
+                        }
+                        catch (Exception ex)
+                        {
+                            reply = (500, "text/plain", $"{ex.GetType().Name}: {ex.Message}");
+                        }
+                        var (status, type, answer) = reply;
                         Console.WriteLine($"VendorWeb: {method} {url} -> {status}");
                         var bytes = Encoding.UTF8.GetBytes(answer);
                         s.Write(Encoding.ASCII.GetBytes($"HTTP/1.1 {status} {(HttpStatusCode)status}\r\nContent-Type: {type}\r\nContent-Length: {bytes.Length}\r\n\r\n"));
@@ -153,6 +163,30 @@ namespace VendorWeb
                     Append("usage-log.jsonl", reader.ReadToEnd());
                 }
                 return (200, "text/plain", "OK");
+            }
+            if (host == "check-transfer.vendor.example" && path == "/api/ActCheckTransfer")
+            {
+                var country = query["country"] ?? string.Empty;
+                var permitted = (bool?)data["transferPermitted"]?[country] ?? false;
+                var answer = new JsonObject
+                {
+                    ["TransferPermitFlg"] = new JsonObject { ["EULAtoJapan"] = permitted ? "true" : "false" },
+                    ["JudgeCountryMethod"] = "Parameter",
+                    ["Version"] = "1.0",
+                    ["UserCountry"] = country,
+                };
+                return (200, "application/json", answer.ToJsonString());
+            }
+            // Consent records from LAMgmtLib: POST https://{GlobalDeviceEndpoint}/{IdScope}/devices/{Id}/consents
+            var consent = Regex.Match(path, "^/([^/]+)/devices/([^/]+)/consents$");
+            if (host == "global.azure-devices-provisioning.net" && consent.Success && method == "POST")
+            {
+                var record = JsonNode.Parse(body).AsObject();
+                record["IdScope"] = Uri.UnescapeDataString(consent.Groups[1].Value);
+                record["DeviceId"] = Uri.UnescapeDataString(consent.Groups[2].Value);
+                var line = record.ToJsonString(new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
+                Append("consents.jsonl", line + "\n");
+                return (200, "application/json", line);
             }
             return (404, "text/plain", "Not Found");
         }
