@@ -17,7 +17,11 @@ namespace Installer.Common.Log
         /// Canceボタン - ユーザが操作をキャンセルしたい時
         /// </summary>
         Cancel = 3,
-        Quit = 4
+        Quit = 4,
+        BUTTON_CLICK = 5,
+        NEXT_BUTTON_CLICK = 6,
+        CloseWindow = 7,
+        TemSetGenSettingClose = 8
     }
 
     /// <summary>
@@ -32,7 +36,9 @@ namespace Installer.Common.Log
         /// <summary>
         /// インストール失敗
         /// </summary>
-        Fail = 1
+        Fail = 1,
+        Succeeded = 2,
+        Failed = 3
     }
 
     /// <summary>
@@ -45,7 +51,13 @@ namespace Installer.Common.Log
         /// failure.
         /// </summary>
         Success = 0,
-        Fail = 1
+        Fail = 1,
+        Sucess = 2,
+        NORMAL = 3,
+        Failed = 4,
+        ERROR = 5,
+        Open = 6,
+        Error = 7
     }
 
     /// <summary>
@@ -64,7 +76,10 @@ namespace Installer.Common.Log
         /// <summary>
         /// ユーザはBackボタンを押しプロセスを中断しました
         /// </summary>
-        Back
+        Back,
+        Exit,
+        Error,
+        Completed
     }
 
     /// <summary>
@@ -111,6 +126,11 @@ namespace Installer.Common.Log
         OpenFAQFailed = 302,        //FAQ画面を開けなかった
         OpenAppStoreFailed = 303,   //アプリケーションストア画面を開けなかった
         OpenBrotherOnlineFailed = 304,  //オンライン登録サイトを開けなかった
+        ErrorCode101 = 102,
+        BROWSER = 305,
+        FAILED_TO_OPEN_QSG = 306,
+        FAILED_TO_OPEN_ONLINE_REGISTRATION = 307,
+        FailedOpenAppStoreException = 308,
     }
 
     /// <summary>
@@ -123,5 +143,7 @@ namespace Installer.Common.Log
         /// </summary>
         Auto,  // 自動
         Manual,  // 手動
+        Refresh,
+        NewDeviceDetected,
     }
 }

@@ -52,6 +52,7 @@ namespace Installer.Common.Log
         public const uint TypeAnalysis = 0x0004;         // Action Log
         public const uint TypeCritical = 0x0008;         // Error Log
         public const uint TypeExternalModule = 0x0010;   // B-First
+        public const uint Info = TypeAnalysis;           // Type of the Info events' messages
 
         public enum Event
         {
@@ -60,7 +61,18 @@ namespace Installer.Common.Log
             End,
             Callback,
             Exception,
-            Error
+            Error,
+            App,
+            Information,
+            Trace,
+            ERR,
+            Debug,
+            Info,
+            Begin,
+            TraceCommand,
+            RuntimeError,
+            SystemError,
+            Event_WriteInstallerInfoToLog
         }
 
         /// <summary>
@@ -405,13 +417,20 @@ namespace Installer.Common.Log
         /// <param name="callerMethod">callerMethod.</param>
         /// <param name="callerLineNumber">callerLineNumber.</param>
         /// <returns>object.</returns>
-        public static async Task LogWriteAsync(Event logEvent, string message, uint type, string errorInfo = null, object[] objects = null,
+        public static async Task LogWriteAsync(Event logEvent, string message, uint type = TypeCritical, string errorInfo = null, object[] objects = null,
             string category = "", string action = "", string label = "", int mainValue = 0, int subValue = 0,
                                          [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMethod = "", [CallerLineNumber] int callerLineNumber = 0)
         {
             await GetInstance().WriteAsync(logEvent, message, type, errorInfo, objects, category, action, label, mainValue, subValue, callerFilePath, callerMethod, callerLineNumber)
                 .ConfigureAwait(false);
         }
+
+        /// <summary>
+        /// Writes the exception as error info, under the critical type.
+        /// </summary>
+        public Task WriteAsync(Event logEvent, string message, Exception errorInfo,
+                                         [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMethod = "", [CallerLineNumber] int callerLineNumber = 0)
+            => WriteAsync(logEvent, message, TypeCritical, errorInfo?.ToString(), callerFilePath: callerFilePath, callerMethod: callerMethod, callerLineNumber: callerLineNumber);
 
         /// <summary>
         /// Asynchronously writes a log.
@@ -424,7 +443,7 @@ namespace Installer.Common.Log
         /// <param name="callerFilePath">callerFilePath.</param>
         /// <param name="callerMethod">callerMethod.</param>
         /// <param name="callerLineNumber">callerLineNumber.</param>
-        public async Task WriteAsync(Event logEvent, string message, uint type, string errorInfo = null, object[] objects = null,
+        public async Task WriteAsync(Event logEvent, string message, uint type = TypeCritical, string errorInfo = null, object[] objects = null,
             string category = "", string action = "", string label = "", int mainValue = 0, int subValue = 0,
                                          [CallerFilePath] string callerFilePath = "", [CallerMemberName] string callerMethod = "", [CallerLineNumber] int callerLineNumber = 0)
         {

@@ -81,7 +81,7 @@ namespace Installer.Common.Services
             }
         }
 
-        public void LogServerCommunicatedResult(EventResult result, string url, string responseResult, int responseCount)
+        public void LogServerCommunicatedResult(EventResult result, string url, string responseResult, int responseCount = 0)
         {
             try
             {

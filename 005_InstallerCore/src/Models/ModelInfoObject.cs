@@ -1,11 +1,7 @@
+using Installer.Common.Models;
+
 namespace Installer.Core.Models
 {
-    public enum ConnectionType
-    {
-        USB,
-        Network,
-    }
-
     public class ModelInfoObject
     {
         public string SerialNumber { get; set; } = string.Empty;

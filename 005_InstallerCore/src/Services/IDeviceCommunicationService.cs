@@ -8,7 +8,7 @@ namespace Installer.Core.Services
     /// </summary>
     public interface IDeviceCommunicationService
     {
-        (bool, int?, bool, bool, bool, string) GetDeviceInfo(ModelInfoObject deviceInfo);
+        (bool IsInitialized, int? IsInitComopleted, bool IsSupportIps, bool IsSupportBocLog, bool BocStatusFlag, string Firmware) GetDeviceInfo(ModelInfoObject deviceInfo);
 
         (bool, bool) SetBocLogStatus(string ipAddr, bool value);
 
@@ -16,6 +16,6 @@ namespace Installer.Core.Services
 
         (bool, bool) GetDeviceInitCompleted(string ipAddress);
 
-        (bool, bool) GetDeviceInitCompleted(ushort vid, ushort pid, string serialNumber, CancellationToken cancelToken);
+        (bool, bool) GetDeviceInitCompleted(ushort vid, ushort pid, string serialNumber, CancellationToken cancelToken = default);
     }
 }

@@ -6,7 +6,6 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Threading.Tasks;
-using Norvirex;
 using Installer.Common.Log;
 using LAMgmtLib;
 

@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using Installer.Common.Log;
+using Installer.Common.Models;
 using Installer.Core.DiscoveryHelper;
 using Installer.Core.Extensions;
 using Installer.Core.Models;
@@ -306,7 +307,7 @@ namespace Installer.Core.ViewModels
 
             if (isCanada)
             {
-                manageService.SendAsync(SelectedDevice.SerialNumber, string.Empty, AgreementType.ICC, ApplicationService.Instance.IsUserAgreed ? LicenseAgreementManageService.LMSResult.OK : LicenseAgreementManageService.LMSResult.Canceled, DateTime.UtcNow, SelectedDevice.ModelName, isUsingQas);
+                manageService.SendAsync(SelectedDevice.SerialNumber, string.Empty, AgreementType.ICC, ApplicationService.Instance.IsUserAgreed ? LicenseAgreementManageService.LMSResult.OK : LicenseAgreementManageService.LMSResult.NG, DateTime.UtcNow, SelectedDevice.ModelName, isUsingQas);
             }
         }
 

@@ -11,7 +11,7 @@ namespace Installer.Core.ViewModels
     /// <summary>
     /// MvxCommand that also exposes a bindable Executable property mirroring CanExecute.
     /// </summary>
-    public class InstallerMvxCommand : MvxCommand, IInstallerMvxCommand
+    public class InstallerMvxCommand : MvxCommand, IInstallerMvxCommand, IMvxNotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
         public event PropertyChangingEventHandler PropertyChanging;

@@ -117,10 +117,9 @@ namespace Installer.Core.ViewModels
         {
             var args = new MvxPropertyChangingEventArgs<T>(whichProperty, newValue);
 
-            // Passes the method name as the sender argument, matching the three-parameter overload
-            // with a null handler, so no subscriber is notified here; only the interceptor and the
-            // Cancel flag apply.
-            return RaisePropertyChanging(args, nameof(RaisePropertyChanging));
+            // Uses the three-parameter overload with no sender and a null handler, so no subscriber
+            // is notified here; only the interceptor and the Cancel flag apply.
+            return RaisePropertyChanging<T>(null, null, args);
         }
 
         public bool RaisePropertyChanging<T>(IMvxNotifyPropertyChanged sender, PropertyChangingEventHandler handler, MvxPropertyChangingEventArgs<T> changingArgs)

@@ -20,6 +20,7 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Plugin.Messenger;
 using static Installer.Common.Log.LogOutput;
+using Event = Installer.Common.Log.LogOutput.Event;
 
 namespace Installer.Core.ViewModels
 {
@@ -98,7 +99,7 @@ namespace Installer.Core.ViewModels
                 LogTimeOnScreen(ScreenResult.NEXT_BUTTON_CLICK);
                 logService.LogSelectedDeviceInfo(DeviceName);
                 // これ以降はロギングを行わない
-                await this.ShowViewModel(typeof(ChooseDeviceViewModel), new { deviceIDList = string.Join(",", devInfoList.Select(x => x.ID)) });
+                await this.ShowViewModel(typeof(ChooseDeviceViewModel), new { TargetDeviceID = string.Join(",", devInfoList.Select(x => x.ID)) });
             });
 
         private InstallerMvxCommand showHowToFindWindowCommand;
