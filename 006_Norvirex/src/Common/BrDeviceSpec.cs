@@ -364,7 +364,7 @@ namespace Norvirex.Common
 						TrayConstraint = new Dictionary<BrPaperFeedingTray, BrPrintConstraint.BrMediaConstraint>()
 						{
 							{
-								BrPaperFeedingTray.BYPASS, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.MPTray, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -385,7 +385,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY1, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray1, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -406,7 +406,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY2, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray2, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -419,7 +419,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY3, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray3, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -502,7 +502,7 @@ namespace Norvirex.Common
 						TrayConstraint = new Dictionary<BrPaperFeedingTray, BrPrintConstraint.BrMediaConstraint>()
 						{
 							{
-								BrPaperFeedingTray.BYPASS, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.MPTray, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -517,7 +517,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY1, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray1, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -532,7 +532,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY2, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray2, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -545,7 +545,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY3, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray3, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -612,7 +612,7 @@ namespace Norvirex.Common
 						TrayConstraint = new Dictionary<BrPaperFeedingTray, BrPrintConstraint.BrMediaConstraint>()
 						{
 							{
-								BrPaperFeedingTray.BYPASS, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.MPTray, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -631,7 +631,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY1, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray1, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -650,7 +650,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY2, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray2, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{
@@ -663,7 +663,7 @@ namespace Norvirex.Common
 								}
 							},
 							{
-								BrPaperFeedingTray.TRAY3, new BrPrintConstraint.BrMediaConstraint()
+								BrPaperFeedingTray.Tray3, new BrPrintConstraint.BrMediaConstraint()
 								{
 									SupportMediaSizes = new List<BrMediaSize>()
 									{

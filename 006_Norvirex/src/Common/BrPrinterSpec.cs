@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.Serialization;
 using Norvirex.Common.Device;
-using Norvirex.Common.DeviceControl.BrOID.OID_PrintIPrintInfo;
+using static Norvirex.Common.DeviceControl.BrOID.OID_PrintIPrintInfo;
 using static Norvirex.Common.DeviceControl.BrOID.OID_PrintIPrintInfo.BRJPCInfo;
 
 

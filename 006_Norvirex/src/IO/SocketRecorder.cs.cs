@@ -1,5 +1,6 @@
 using System;
 using System.Net.Http.Headers;
+using Norvirex.Common.DeviceControl;
 
 namespace Norvirex.IO
 {
@@ -32,6 +33,16 @@ namespace Norvirex.IO
             }
 
             public BrDns CreateDns()
+            {
+                return null;
+            }
+
+            public BrTcpClient CreateTcpClient(string hostName, int port)
+            {
+                return null;
+            }
+
+            public BrUdpClient CreateUdpClient(string hostName, int port)
             {
                 return null;
             }

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Net.Http.Headers;
+using Norvirex.Common.DeviceControl;
 using System.IO;
 
 namespace Norvirex.IO
@@ -22,6 +23,16 @@ namespace Norvirex.IO
             }
 
             public BrDns CreateDns()
+            {
+                return null;
+            }
+
+            public BrTcpClient CreateTcpClient(string hostName, int port)
+            {
+                return null;
+            }
+
+            public BrUdpClient CreateUdpClient(string hostName, int port)
             {
                 return null;
             }

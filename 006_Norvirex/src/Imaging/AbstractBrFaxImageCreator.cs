@@ -8,7 +8,7 @@ using Norvirex.Environment;
 using Norvirex.Common;
 using Norvirex.Common.Device;
 using Norvirex.Common.DeviceControl;
-using Norvirex.Common.BrDeviceMasterData;
+using static Norvirex.Common.BrDeviceMasterData;
 using ADKCore.Mac.IO;
 
 namespace Norvirex.Imaging
@@ -123,7 +123,7 @@ namespace Norvirex.Imaging
 				throw new NotImplementedException ("Unknown BrFaxImageBinarizationPattern value: " + ditheringPattern.ToString());
 			}
 
-			return this.CreateDitherAdaptedFaxImage (faxBaseImage, ditherTable);
+			return CreateDitherAdaptedFaxImage (faxBaseImage, ditherTable);
 		}
 
 		/// <summary>

@@ -146,7 +146,7 @@ namespace Norvirex.Common.DeviceControl
                 {
                     using (MemoryStream ms = new MemoryStream())
                     {
-                        ms.WriteByte(ESC);
+                        ms.WriteByte(Escape);
                         ms.WriteByte(X);
 
                         // Only the first page's command carries the parameter lines; a follow-on

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.Serialization.Json;
 using Norvirex.Common;
 using Norvirex.Common.Device;
-using Norvirex.IO.Http;
 using Newtonsoft.Json;
 
 namespace Norvirex.Connection.Network

@@ -1,0 +1,8 @@
+namespace Norvirex.Common.Device
+{
+    public enum BrPrintOutputFaceDirection
+    {
+        Unavailable,
+        FaceUp
+    }
+}

@@ -1,0 +1,7 @@
+namespace Norvirex.Common.Device
+{
+    public enum BrScannerModelType
+    {
+        MFCScanner
+    }
+}

@@ -1,0 +1,8 @@
+namespace Norvirex.Imaging
+{
+    public enum BrFaxScaling
+    {
+        NoScaling,
+        FitToPaper
+    }
+}
