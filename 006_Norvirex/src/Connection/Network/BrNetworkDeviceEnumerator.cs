@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Norvirex.Common.Connection;
 using Norvirex.Common.Device;
 using Norvirex.Common.DeviceControl;
 using static Norvirex.Common.DeviceControl.BrOID;
