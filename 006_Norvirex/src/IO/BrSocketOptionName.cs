@@ -1,8 +1,9 @@
 namespace Norvirex.IO
 {
     /// <summary>
-    /// Portable socket option name; BrSocketOption maps each member to the System.Net.Sockets value of
-    /// the same name. The members are numbered apart, since some framework values coincide.
+    /// Portable socket option name; BrSocketOption maps each member to the System.Net.Sockets
+    /// value of the same name. The members are numbered apart, since some framework values
+    /// coincide.
     /// </summary>
     public enum BrSocketOptionName
     {
