@@ -628,31 +628,15 @@ namespace AppKit
 
     public delegate NSEvent LocalEventHandler(NSEvent theEvent);
 
-    /// <summary>No input events come in here, so monitors are kept but never called.</summary>
+    /// <summary>No input events come in here: a monitor is only a token, never called.</summary>
     public class NSEvent : NSObject
     {
-        static readonly List<NSObject> monitors = new List<NSObject>();
-
-        sealed class Monitor : NSObject
-        {
-            public NSEventMask Mask;
-            public LocalEventHandler Handler;
-        }
-
         public ushort KeyCode { get; }
 
         public CGPoint LocationInWindow { get; }
 
-        public static NSObject AddLocalMonitorForEventsMatchingMask(NSEventMask mask, LocalEventHandler handler)
-        {
-            var monitor = new Monitor { Mask = mask, Handler = handler };
-            lock (monitors) monitors.Add(monitor);
-            return monitor;
-        }
+        public static NSObject AddLocalMonitorForEventsMatchingMask(NSEventMask mask, LocalEventHandler handler) => new NSObject();
 
-        public static void RemoveMonitor(NSObject eventMonitor)
-        {
-            lock (monitors) monitors.Remove(eventMonitor);
-        }
+        public static void RemoveMonitor(NSObject eventMonitor) { }
     }
 }

@@ -241,8 +241,8 @@ namespace ImageIO
             png.Write(head);
             png.Write(data);
             var crc = 0xFFFFFFFFu;
-            foreach (var b in new ReadOnlySpan<byte>(head, 4, 4).ToArray())
-                crc = Crc(crc, b);
+            for (var i = 4; i < 8; i++)
+                crc = Crc(crc, head[i]);
             foreach (var b in data)
                 crc = Crc(crc, b);
             var tail = new byte[4];
