@@ -98,8 +98,9 @@ namespace Foundation
     }
 
     /// <summary>
-    /// The main thread's work queue. Before NSApplication starts its loop there is no main thread,
-    /// and posted work runs at once on the caller's thread.
+    /// The main thread's work queue. Before NSApplication.Init there is no main thread, and posted
+    /// work runs at once on the caller's thread. The main thread has no SynchronizationContext:
+    /// awaits resume on the thread pool, and code reaches the main thread through these calls.
     /// </summary>
     internal static class MainThread
     {
@@ -110,11 +111,7 @@ namespace Foundation
 
         internal static bool IsMain => threadId == Environment.CurrentManagedThreadId;
 
-        internal static void MakeCurrentThreadMain()
-        {
-            threadId = Environment.CurrentManagedThreadId;
-            SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext());
-        }
+        internal static void MakeCurrentThreadMain() => threadId = Environment.CurrentManagedThreadId;
 
         internal static void Post(Action action)
         {
@@ -150,13 +147,6 @@ namespace Foundation
 
         internal static bool TryTake(out Action action, int millisecondsTimeout) =>
             queue.TryTake(out action, millisecondsTimeout);
-
-        sealed class MainThreadSynchronizationContext : SynchronizationContext
-        {
-            public override void Post(SendOrPostCallback d, object state) => MainThread.Post(() => d(state));
-            public override void Send(SendOrPostCallback d, object state) => MainThread.Send(() => d(state));
-            public override SynchronizationContext CreateCopy() => this;
-        }
     }
 
     public class NSCoder : NSObject
