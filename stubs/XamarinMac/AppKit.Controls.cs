@@ -255,8 +255,6 @@ namespace AppKit
         public NSScrollView() { }
 
         public NSScrollView(NativeHandle handle) : base(handle) { }
-
-        public virtual NSView DocumentView { get; set; }
     }
 
     public class NSImageView : NSControl
@@ -327,7 +325,6 @@ namespace AppKit
     /// <summary>Rows come from the data source and their views from the delegate; MakeView has no nib cells to give.</summary>
     public class NSTableView : NSControl
     {
-        readonly List<NSTableColumn> columns = new List<NSTableColumn>();
         readonly SortedSet<nint> selection = new SortedSet<nint>();
 
         public NSTableView() { }
@@ -346,9 +343,8 @@ namespace AppKit
 
         public virtual nint RowCount => DataSource?.GetRowCount(this) ?? 0;
 
-        public virtual NSTableColumn[] TableColumns() => columns.ToArray();
-
-        public virtual void AddColumn(NSTableColumn tableColumn) => columns.Add(tableColumn);
+        /// <summary>No nib defines columns here, so there are none.</summary>
+        public virtual NSTableColumn[] TableColumns() => Array.Empty<NSTableColumn>();
 
         public virtual nint SelectedRow => selection.Count == 0 ? -1 : selection.Min;
 
@@ -361,8 +357,6 @@ namespace AppKit
             if (row >= 0 && row < RowCount)
                 selection.Add(row);
         }
-
-        public virtual void DeselectAll(NSObject sender) => selection.Clear();
 
         /// <summary>Rows past the new end drop out of the selection.</summary>
         public virtual void ReloadData() => selection.RemoveWhere(i => i >= RowCount);

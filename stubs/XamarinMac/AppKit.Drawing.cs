@@ -40,21 +40,13 @@ namespace AppKit
         public virtual void Set() { }
 
         public virtual void SetFill() { }
-
-        public virtual void SetStroke() { }
     }
 
     public class NSFont : NSObject
     {
-        NSFont(string name, nfloat size)
-        {
-            FontName = name;
-            PointSize = size;
-        }
+        NSFont(nfloat size) { PointSize = size; }
 
-        public static NSFont SystemFontOfSize(nfloat fontSize) => new NSFont("System", fontSize);
-
-        public string FontName { get; }
+        public static NSFont SystemFontOfSize(nfloat fontSize) => new NSFont(fontSize);
 
         public nfloat PointSize { get; }
     }

@@ -18,10 +18,8 @@ namespace AppKit
 
         public NSResponder(NSCoder coder) { }
 
-        public virtual void MouseDown(NSEvent theEvent) { }
         public virtual void MouseUp(NSEvent theEvent) { }
         public virtual void MouseExited(NSEvent theEvent) { }
-        public virtual void KeyDown(NSEvent theEvent) { }
     }
 
     [Flags]
@@ -194,8 +192,6 @@ namespace AppKit
 
         public virtual string Title { get; set; }
 
-        public virtual bool IsViewLoaded => view != null;
-
         public virtual NSView View
         {
             get
@@ -225,7 +221,6 @@ namespace AppKit
         public virtual void ViewDidAppear() { }
         public virtual void ViewWillDisappear() { }
         public virtual void ViewDidDisappear() { }
-        public virtual void ViewWillLayout() { }
         public virtual void ViewDidLayout() { }
 
         internal void Appear()
@@ -278,7 +273,6 @@ namespace AppKit
         Closable = 2,
         Miniaturizable = 4,
         Resizable = 8,
-        FullSizeContentView = 1 << 15,
     }
 
     public enum NSBackingStore : ulong
@@ -313,7 +307,6 @@ namespace AppKit
         public virtual bool WindowShouldClose(NSObject sender) => true;
         public virtual void WillClose(NSNotification notification) { }
         public virtual void DidChangeScreen(NSNotification notification) { }
-        public virtual void DidBecomeKey(NSNotification notification) { }
     }
 
     public class NSWindow : NSResponder
@@ -321,6 +314,7 @@ namespace AppKit
         public static readonly NSString WillCloseNotification = new NSString("NSWindowWillCloseNotification");
 
         static readonly CGRect DefaultFrame = new CGRect(0, 0, 480, 360);
+        const NSWindowStyle StandardStyle = NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Miniaturizable | NSWindowStyle.Resizable;
 
         NSView contentView;
         NSViewController contentViewController;
@@ -329,12 +323,12 @@ namespace AppKit
         Action<nint> sheetHandler;
         internal readonly List<(string Name, NSObject Control)> ExtraControls = new List<(string, NSObject)>();
 
-        public NSWindow() : this(DefaultFrame, NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Miniaturizable | NSWindowStyle.Resizable, NSBackingStore.Buffered, false) { }
+        public NSWindow() : this(DefaultFrame, StandardStyle, NSBackingStore.Buffered, false) { }
 
-        public NSWindow(NativeHandle handle) : base(handle) { Setup(DefaultFrame, NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Miniaturizable | NSWindowStyle.Resizable); }
+        public NSWindow(NativeHandle handle) : base(handle) { Setup(DefaultFrame, StandardStyle); }
 
         [Export("initWithCoder:")]
-        public NSWindow(NSCoder coder) : base(coder) { Setup(DefaultFrame, NSWindowStyle.Titled | NSWindowStyle.Closable | NSWindowStyle.Miniaturizable | NSWindowStyle.Resizable); }
+        public NSWindow(NSCoder coder) : base(coder) { Setup(DefaultFrame, StandardStyle); }
 
         public NSWindow(CGRect contentRect, NSWindowStyle aStyle, NSBackingStore bufferingType, bool deferCreation) { Setup(contentRect, aStyle); }
 
@@ -362,8 +356,6 @@ namespace AppKit
 
         public virtual void SetFrame(CGRect frameRect, bool display, bool animate) => Frame = frameRect;
 
-        public virtual void Center() { }
-
         public virtual NSWindowStyle StyleMask { get; set; }
 
         public virtual bool IsOpaque { get; set; } = true;
@@ -381,8 +373,6 @@ namespace AppKit
         public virtual INSWindowDelegate Delegate { get; set; }
 
         public virtual bool IsVisible { get; internal set; }
-
-        public virtual bool IsKeyWindow => NSApplication.SharedApplication.KeyWindow == this;
 
         public virtual NSView ContentView
         {
@@ -479,14 +469,6 @@ namespace AppKit
 
         public virtual void OrderFront(NSObject sender) => NSApplication.SharedApplication.OrderFront(this);
 
-        public virtual void OrderOut(NSObject sender) => NSApplication.SharedApplication.OrderOut(this);
-
-        public virtual void PerformClose(NSObject sender)
-        {
-            if (Delegate?.WindowShouldClose(this) ?? true)
-                Close();
-        }
-
         /// <summary>Tells the delegate and the notification observers, then takes the window (and any sheet) off screen.</summary>
         public virtual void Close()
         {
@@ -527,8 +509,6 @@ namespace AppKit
         public NSWindowController(NSWindow window) { this.window = window; }
 
         public virtual string WindowNibName { get; }
-
-        public virtual bool IsWindowLoaded => window != null;
 
         /// <summary>Made from the nib name on first access: the window class registered under it, then LoadWindow and WindowDidLoad.</summary>
         public virtual NSWindow Window

@@ -69,12 +69,8 @@ namespace CoreGraphics
             set { Width = value.Width; Height = value.Height; }
         }
 
-        public nfloat GetMinX() => X;
-        public nfloat GetMinY() => Y;
         public nfloat GetMidX() => X + Width / 2;
         public nfloat GetMidY() => Y + Height / 2;
-        public nfloat GetMaxX() => X + Width;
-        public nfloat GetMaxY() => Y + Height;
 
         public bool Contains(CGPoint point) => point.X >= X && point.X < X + Width && point.Y >= Y && point.Y < Y + Height;
 
@@ -97,8 +93,6 @@ namespace CoreGraphics
         public static CGAffineTransform MakeIdentity() => new CGAffineTransform(1, 0, 0, 1, 0, 0);
         public static CGAffineTransform MakeScale(nfloat sx, nfloat sy) => new CGAffineTransform(sx, 0, 0, sy, 0, 0);
         public static CGAffineTransform MakeTranslation(nfloat tx, nfloat ty) => new CGAffineTransform(1, 0, 0, 1, tx, ty);
-
-        public bool IsIdentity => A == 1 && B == 0 && C == 0 && D == 1 && Tx == 0 && Ty == 0;
 
         /// <summary>This becomes this × b: this transform first, then b.</summary>
         public void Multiply(CGAffineTransform b)
@@ -288,7 +282,6 @@ namespace CoreGraphics
         public nint BytesPerRow { get; }
         public CGColorSpace ColorSpace { get; }
         public CGBitmapFlags BitmapInfo { get; }
-        public CGImageAlphaInfo AlphaInfo => (CGImageAlphaInfo)(BitmapInfo & CGBitmapFlags.AlphaInfoMask);
         public bool ShouldInterpolate { get; }
         public CGColorRenderingIntent RenderingIntent { get; }
 
@@ -466,8 +459,6 @@ namespace CoreGraphics
         }
 
         public void ScaleCTM(nfloat sx, nfloat sy) => ConcatCTM(CGAffineTransform.MakeScale(sx, sy));
-
-        public void TranslateCTM(nfloat tx, nfloat ty) => ConcatCTM(CGAffineTransform.MakeTranslation(tx, ty));
 
         /// <summary>Narrows the clip to the device bounds of the transformed rectangle.</summary>
         public void ClipToRect(CGRect rect)

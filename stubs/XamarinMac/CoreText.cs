@@ -1,17 +1,12 @@
-// Plain stand-in for the macOS binding CoreText: a font is its name and size (text is measured, never drawn).
+// Plain stand-in for the macOS binding CoreText: a font is its size (text is measured, never drawn).
 using Foundation;
 
 namespace CoreText
 {
     public class CTFont : NSObject
     {
-        public CTFont(string name, nfloat size)
-        {
-            FamilyName = name;
-            Size = size;
-        }
+        public CTFont(string name, nfloat size) { Size = size; }
 
-        public string FamilyName { get; }
         public nfloat Size { get; }
     }
 }

@@ -20,9 +20,7 @@ namespace Foundation
     {
         public RegisterAttribute() { }
         public RegisterAttribute(string name) { Name = name; }
-        public RegisterAttribute(string name, bool isWrapper) { Name = name; IsWrapper = isWrapper; }
         public string Name { get; set; }
-        public bool IsWrapper { get; set; }
     }
 
     /// <summary>Gives a member a selector name; the `menu` command finds app delegate actions by it.</summary>
@@ -46,37 +44,14 @@ namespace Foundation
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class OutletAttribute : Attribute
     {
-        public OutletAttribute() { }
-        public OutletAttribute(string name) { Name = name; }
-        public string Name { get; set; }
     }
 
+    /// <summary>A managed object with nothing native behind it.</summary>
     public class NSObject : IDisposable
     {
-        static long lastHandle;
-        static readonly ConcurrentDictionary<IntPtr, WeakReference<NSObject>> live = new ConcurrentDictionary<IntPtr, WeakReference<NSObject>>();
-        NativeHandle handle;
-
         public NSObject() { }
 
         protected NSObject(NativeHandle handle) { }
-
-        /// <summary>An identity made on first use; Runtime.GetNSObject finds the object by it.</summary>
-        public NativeHandle Handle
-        {
-            get
-            {
-                if (handle == NativeHandle.Zero)
-                {
-                    handle = new NativeHandle(new IntPtr(Interlocked.Increment(ref lastHandle)));
-                    live[handle] = new WeakReference<NSObject>(this);
-                }
-                return handle;
-            }
-        }
-
-        internal static NSObject FromHandle(IntPtr ptr) =>
-            live.TryGetValue(ptr, out var weak) && weak.TryGetTarget(out var obj) ? obj : null;
 
         public virtual void AwakeFromNib() { }
 
@@ -196,10 +171,7 @@ namespace Foundation
         public NSNumber(bool value) { this.value = value ? 1 : 0; }
 
         public bool BoolValue => value != 0;
-        public int Int32Value => (int)value;
-        public long Int64Value => (long)value;
         public ushort UInt16Value => (ushort)value;
-        public double DoubleValue => value;
 
         public override bool Equals(object obj) => obj is NSNumber other && other.value == value;
         public override int GetHashCode() => value.GetHashCode();
@@ -228,15 +200,11 @@ namespace Foundation
         public NSDictionary(NSObject key, NSObject value) { Items[key] = value; }
 
         public nuint Count => (nuint)Items.Count;
-        public NSObject[] Keys => Items.Keys.ToArray();
-        public NSObject[] Values => Items.Values.ToArray();
 
         public NSObject this[NSObject key] => key != null && Items.TryGetValue(key, out var value) ? value : null;
         public NSObject this[string key] => this[new NSString(key)];
 
         public bool ContainsKey(NSObject key) => key != null && Items.ContainsKey(key);
-
-        public NSObject ObjectForKey(NSObject key) => this[key];
 
         public override NSObject ValueForKey(NSString key) => this[key];
     }
@@ -403,8 +371,6 @@ namespace Foundation
         {
             lock (observers) observers.Remove(observer as Observer);
         }
-
-        public void PostNotificationName(string aName, NSObject anObject) => Post(new NSNotification(new NSString(aName), anObject));
 
         internal void Post(NSNotification notification)
         {
