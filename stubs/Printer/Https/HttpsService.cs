@@ -75,12 +75,9 @@ namespace Printer
                     new Thread(() => Serve(client)) { IsBackground = true }.Start();
                 }
             }
-            catch (SocketException)
+            catch (Exception ex) when (ex is SocketException || ex is InvalidOperationException || ex is ObjectDisposedException)
             {
                 // Stopped by Dispose.
-            }
-            catch (ObjectDisposedException)
-            {
             }
         }
 
@@ -141,13 +138,14 @@ namespace Printer
                                 reply = HttpsReply.Text(500, "text/plain", $"{ex.GetType().Name}: {ex.Message}");
                             }
                         }
-                        var head = $"HTTP/1.1 {reply.Status} {(HttpStatusCode)reply.Status}\r\n{extra}" +
+                        bool close = headers.GetValueOrDefault("Connection", "").Equals("close", StringComparison.OrdinalIgnoreCase);
+                        var head = $"HTTP/1.1 {reply.Status} {(HttpStatusCode)reply.Status}\r\n{extra}" + (close ? "Connection: close\r\n" : "") +
                                    (reply.ContentType != null ? $"Content-Type: {reply.ContentType}\r\n" : "") +
                                    $"Content-Length: {reply.Body.Length}\r\n\r\n";
                         s.Write(Encoding.ASCII.GetBytes(head));
                         s.Write(reply.Body);
                         s.Flush();
-                        if (headers.GetValueOrDefault("Connection", "").Equals("close", StringComparison.OrdinalIgnoreCase))
+                        if (close)
                         {
                             break;
                         }

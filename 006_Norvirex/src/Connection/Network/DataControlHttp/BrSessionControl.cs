@@ -258,7 +258,7 @@ namespace Norvirex.Connection.Network.DataControlHttp
         public void DispatchWhenFetchIntervalComming()
         {
             DateTime nowTime = DateTime.Now;
-            long diff = (nowTime.Ticks - this.mLastExecutedTime) / 1000;
+            long diff = (nowTime.Ticks - this.mLastExecutedTime) / TimeSpan.TicksPerMillisecond;
             if (diff < this.mPeriodicTime)
             {
                 return;
