@@ -19,6 +19,7 @@ using System.Linq;
 
 namespace Installer.Mac
 {
+    using Resources = Installer.Resources.Strings.Resources;
     [Register("AppDelegate")]
     public class AppDelegate : MvxApplicationDelegate<Setup, App>
     {

@@ -159,6 +159,18 @@ namespace Foundation
         }
     }
 
+    public class NSThread : NSObject
+    {
+        /// <summary>True on the main loop's thread, and on any thread before the loop has a main thread.</summary>
+        public static bool IsMain => !MainThread.IsStarted || MainThread.IsMain;
+    }
+
+    public class NSFileManager : NSObject
+    {
+        /// <summary>The user's home folder ($HOME).</summary>
+        public static string HomeDirectory => System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
+    }
+
     public class NSCoder : NSObject
     {
     }

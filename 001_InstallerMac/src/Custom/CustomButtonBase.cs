@@ -2,7 +2,6 @@ using System.Drawing;
 using AppKit;
 using Foundation;
 using CoreGraphics;
-using Installer.Common.Style;
 using Installer.Core;
 using Installer.Mac.Utilities;
 using ObjCRuntime;

@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using Log = Installer.Common.Log.LogOutput;
 using Installer.Common.Log;
 using Foundation;
-using Installer.Core.Process;
 
 namespace Installer.Mac.Services
 {
@@ -65,7 +64,7 @@ namespace Installer.Mac.Services
             }
         }
 
-        public void ShowModalDialog(BaseController controller, bool miniaturizable)
+        public void ShowModalDialog(BaseController controller, bool miniaturizable = false)
         {
             var win = new MainWindowController();
             win.ContentViewController = controller;

@@ -32,8 +32,9 @@ namespace Installer.Mac.Services
 
         public string GetContainerDirectory()
         {
-            var dirPtr = NSHomeDirectory();
-            return Runtime.GetNSObject(dirPtr).ToString();
+            // NSHomeDirectory through the bindings (NSFileManager.HomeDirectory): the framework
+            // file that the import above names is not there to load off macOS.
+            return NSFileManager.HomeDirectory;
         }
 
         public string GetUserTempRootPath()

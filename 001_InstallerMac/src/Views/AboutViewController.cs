@@ -13,6 +13,7 @@ using Installer.Resources.Strings;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Modal About screen. It shows values from Info.plist, and its button opens the license
     /// dialog.

@@ -8,13 +8,13 @@ using System.Threading.Tasks;
 using Installer.Mac.Custom;
 using MvvmCross;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Platforms.Mac.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Presenters.Attributes;
 using AppKit;
 using ObjCRuntime;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Shown as the window's content, not as a sheet; the error screen below uses sheet
     /// presentation instead.
@@ -127,7 +127,7 @@ namespace Installer.Mac.Views
         {
             // Logs screen time only while this screen is the current step, so closing the window
             // from another step does not count here.
-            if (ApplicationService.Instance.CurrentStep == Step.BOCSetupStep)
+            if (ApplicationService.Instance.CurrentStep == Step.BOC)
             {
                 ViewModel.LogTimeOnScreen(Common.Log.ScreenResult.TemSetGenSettingClose);
             }

@@ -19,6 +19,7 @@ using MvvmCross.Platforms.Mac.Presenters.Attributes;
 using ObjCRuntime;
 
 namespace Installer.Mac.Views;
+using Resources = Installer.Resources.Strings.Resources;
 
 /// <summary>
 /// Choose Device View Controller
@@ -126,7 +127,7 @@ public class ChooseDeviceViewController : BaseController
             {
                 try
                 {
-                    var window = NSApplication.SharedApplication.MainWindow ?? this.ViewPresenter.FirstWindow;
+                    var window = NSApplication.SharedApplication.MainWindow ?? ViewPresenter.FirstWindow;
                     if (isHidden)
                     {
                         if (window is not null)
@@ -258,7 +259,7 @@ public class ChooseDeviceViewController : BaseController
     /// </summary>
     protected override void OnWindowClose()
     {
-        if (ApplicationService.Instance.CurrentStep == Core.Services.Step.ChooseDevice)
+        if (ApplicationService.Instance.CurrentStep == Core.Services.Step.DeviceSearch)
         {
             ViewModel.LogTimeOnScreen(ScreenResult.Back);
             ViewModel.LogSearchResult();

@@ -14,6 +14,7 @@ using MvvmCross.Platforms.Mac.Views;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Shown as content inside the current window, not as a window of its own.
     /// </summary>
@@ -81,7 +82,7 @@ namespace Installer.Mac.Views
             MobileImage.WantsLayer = true;
             MobileImage.Layer.CornerRadius = 16;
             MobileImage.Layer.MasksToBounds = true;
-            if (ApplicationService.Instance.CurrentDeviceInformation.MobileType == MobileType.BrotherMobileConnect)
+            if (ApplicationService.Instance.CurrentDeviceInformation.MobileType == MobileType.BMC)
             {
                 MobileAppNameLabel.StringValue = Resources.COMPLETED_APP_NAME_MOBILE_CONNECT;
                 MobileImage.Image = NSImage.ImageNamed("BMC");
@@ -90,7 +91,7 @@ namespace Installer.Mac.Views
                 // stays empty.
                 BarcodeImage.Image = LoadImageFromPath(Path.Combine("Contents/Resources/QRCode", ApplicationService.Instance.CurrentDeviceInformation.QRCode  + ".png"));
             }
-            else if(ApplicationService.Instance.CurrentDeviceInformation.MobileType == MobileType.iPrintScan)
+            else if(ApplicationService.Instance.CurrentDeviceInformation.MobileType == MobileType.IPS)
             {
                 MobileAppNameLabel.StringValue = Resources.COMPLETED_APP_NAME_IPS;
                 MobileImage.Image = NSImage.ImageNamed("iPS");                
@@ -107,9 +108,9 @@ namespace Installer.Mac.Views
             OnlineRegistrationView.Layer.BorderColor = StringToColorUtility.ConvertNSColorFromString("#0D000000").CGColor;
             OnlineRegistrationView.Layer.BorderWidth = 1;
             OnlineRegistrationView.Layer.CornerRadius = 6;
-            // The panel is styled for every type except notAvailable, so it keeps its frame even
+            // The panel is styled for every type except None, so it keeps its frame even
             // when the else branch above has hidden it.
-            if (ApplicationService.Instance.CurrentDeviceInformation.MobileType != MobileType.notAvailable) {
+            if (ApplicationService.Instance.CurrentDeviceInformation.MobileType != MobileType.None) {
                 MobileView.WantsLayer = true;
                 MobileView.Layer.BackgroundColor = StringToColorUtility.ConvertNSColorFromString("#08000000").CGColor;
                 MobileView.Layer.BorderColor = StringToColorUtility.ConvertNSColorFromString("#0D000000").CGColor;
@@ -141,22 +142,22 @@ namespace Installer.Mac.Views
         }
 
         /// <summary>
-        /// The registration button runs GoToBrotherOnlineCommand and Close runs FinishCommand.
+        /// The registration button runs GoToRendatixOnlineCommand and Close runs FinishCommand.
         /// Nothing on this screen is bound two-way.
         /// </summary>
         protected override void SetBindings()
         {
             var set = this.CreateBindingSet<CompletedViewController, CompletedViewModel>();
-            set.Bind(OnlineRegistrationButton).To(vm => vm.GoToBrotherOnlineCommand);
+            set.Bind(OnlineRegistrationButton).To(vm => vm.GoToRendatixOnlineCommand);
             set.Bind(CloseButton).To(vm => vm.FinishCommand);
             set.Apply();
         }
 
         protected override void OnWindowClose()
         {
-            // Time on screen is logged with CloseWindow only while the flow is at Step.Complete.
+            // Time on screen is logged with CloseWindow only while the flow is at Step.Completed.
             // On any other step, closing the window records nothing from here.
-            if (ApplicationService.Instance.CurrentStep == Step.Complete) {
+            if (ApplicationService.Instance.CurrentStep == Step.Completed) {
                 ViewModel.LogTimeOnScreen(ScreenResult.CloseWindow);
             }
             base.OnWindowClose();

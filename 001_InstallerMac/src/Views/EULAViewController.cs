@@ -11,6 +11,7 @@ using MvvmCross.Platforms.Mac.Views;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Registered under "EULAView" so the nib can create this class by that name.
     /// </summary>

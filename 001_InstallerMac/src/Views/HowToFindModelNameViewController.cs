@@ -10,6 +10,7 @@ using MvvmCross.ViewModels;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Registered under "HowToFindModelNameView" so the nib can create this class by that name.
     /// </summary>

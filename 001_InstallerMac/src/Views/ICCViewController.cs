@@ -11,6 +11,7 @@ using MvvmCross.Platforms.Mac.Views;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     [Register("ICCView")]
     public partial class ICCView : BaseView
     {

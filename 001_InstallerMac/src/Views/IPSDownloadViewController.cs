@@ -15,6 +15,7 @@ using Installer.Common.Log;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Content screen offering the companion mobile app; the Download button opens its App Store
     /// page.
@@ -111,9 +112,9 @@ namespace Installer.Mac.Views
         {
             // Log time on screen for this screen before going to exit product screen
             // in case user click red icon close directly.
-            if (ApplicationService.Instance.CurrentStep == Step.StepIPSDownload)
+            if (ApplicationService.Instance.CurrentStep == Step.IPSDownload)
             {
-                ViewModel.LogTimeOnScreen();
+                ViewModel.LogTimeOnScreen(ScreenResult.CloseWindow);
             }
 
             base.OnWindowClose();

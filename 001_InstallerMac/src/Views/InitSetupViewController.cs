@@ -11,16 +11,15 @@ using Installer.Core.ViewModels;
 using Installer.Core.Extensions;
 using Installer.Mac.Custom;
 using Installer.Mac.Utilities;
-using Installer.Core.Utilities;
 using Installer.Core;
 using Installer.Core.Services;
 using Installer.Resources.Strings;
 using Installer.Common.Models;
-using Installer.Common.Consts;
 using Installer.Common;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Content screen asking the user to confirm the device's initial setup; Next stays disabled
     /// until the confirmation checkbox is checked.
@@ -118,9 +117,9 @@ namespace Installer.Mac.Views
         {
             // Time on screen is logged only when this screen is the current step, so closing the
             // window from a later step does not log it again.
-            if (ApplicationService.Instance.CurrentStep == Step.StepInitSetup)
+            if (ApplicationService.Instance.CurrentStep == Step.InitSetup)
             {
-                ViewModel.LogTimeOnScreen();
+                ViewModel.LogTimeOnScreen(Common.Log.ScreenResult.CloseWindow);
             }
             // The log call runs before the base close handling so it still has a live view model.
             base.OnWindowClose();

@@ -9,7 +9,6 @@ using Installer.Core.Extensions;
 using Installer.Core.ViewModels;
 using BfLogger;
 using Installer.Resources.Strings;
-using Installer.Core.Utilities;
 
 namespace Installer.Mac.Views
 {

@@ -8,7 +8,6 @@ using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Mac.Binding.Views;
 using MvvmCross.Platforms.Mac.Presenters.Attributes;
 using Installer.Core.Extensions;
-using Installer.Core.Utilities;
 using Microsoft.Extensions.Logging;
 using BfLogger;
 using Installer.Core.Const;
@@ -22,6 +21,7 @@ using System.IO;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Modal screen listing the bundled third-party licences.
     /// </summary>

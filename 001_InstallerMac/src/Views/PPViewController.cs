@@ -11,18 +11,16 @@ using Installer.Core.ViewModels;
 using Installer.Core.Extensions;
 using Installer.Mac.Custom;
 using Installer.Mac.Utilities;
-using Installer.Core.Utilities;
 using Installer.Core;
 using Installer.Core.Services;
 using Installer.Resources.Strings;
 using Installer.Common.Models;
-using Installer.Common.Consts;
 using CoreText;
-using Installer.Common.Utilities;
 using Installer.Common;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Represents the controller for the Privacy Policy view.
     /// </summary>

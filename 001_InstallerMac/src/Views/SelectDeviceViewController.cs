@@ -21,6 +21,7 @@ using MvvmCross;
 
 namespace Installer.Mac.Views
 {
+    using Resources = Installer.Resources.Strings.Resources;
     /// <summary>
     /// Shown as content of the main window rather than as a separate window or modal.
     /// </summary>
@@ -257,8 +258,6 @@ namespace Installer.Mac.Views
 
         protected override void SetBindings()
         {
-            base.SetBindings();
-
             var set = this.CreateBindingSet<SelectDeviceViewController, SelectDeviceViewModel>();
             set.Bind(CancelButton).To(vm => vm.CancelCommand);
 
@@ -276,7 +275,7 @@ namespace Installer.Mac.Views
         {
             // Time on screen is logged as Back only when the window closes while this screen is
             // still the current step.
-            if (ApplicationService.Instance.CurrentStep == Step.ModelName)
+            if (ApplicationService.Instance.CurrentStep == Step.SelectDevice)
             {
                 ViewModel.LogTimeOnScreen(ScreenResult.Back);
             }
