@@ -20,9 +20,7 @@ namespace Foundation
     {
         public RegisterAttribute() { }
         public RegisterAttribute(string name) { Name = name; }
-        public RegisterAttribute(string name, bool isWrapper) { Name = name; IsWrapper = isWrapper; }
         public string Name { get; set; }
-        public bool IsWrapper { get; set; }
     }
 
     /// <summary>Gives a member a selector name; the `menu` command finds app delegate actions by it.</summary>
@@ -46,37 +44,14 @@ namespace Foundation
     [AttributeUsage(AttributeTargets.Property)]
     public sealed class OutletAttribute : Attribute
     {
-        public OutletAttribute() { }
-        public OutletAttribute(string name) { Name = name; }
-        public string Name { get; set; }
     }
 
+    /// <summary>A managed object with nothing native behind it.</summary>
     public class NSObject : IDisposable
     {
-        static long lastHandle;
-        static readonly ConcurrentDictionary<IntPtr, WeakReference<NSObject>> live = new ConcurrentDictionary<IntPtr, WeakReference<NSObject>>();
-        NativeHandle handle;
-
         public NSObject() { }
 
         protected NSObject(NativeHandle handle) { }
-
-        /// <summary>An identity made on first use; Runtime.GetNSObject finds the object by it.</summary>
-        public NativeHandle Handle
-        {
-            get
-            {
-                if (handle == NativeHandle.Zero)
-                {
-                    handle = new NativeHandle(new IntPtr(Interlocked.Increment(ref lastHandle)));
-                    live[handle] = new WeakReference<NSObject>(this);
-                }
-                return handle;
-            }
-        }
-
-        internal static NSObject FromHandle(IntPtr ptr) =>
-            live.TryGetValue(ptr, out var weak) && weak.TryGetTarget(out var obj) ? obj : null;
 
         public virtual void AwakeFromNib() { }
 
@@ -98,8 +73,9 @@ namespace Foundation
     }
 
     /// <summary>
-    /// The main thread's work queue. Before NSApplication starts its loop there is no main thread,
-    /// and posted work runs at once on the caller's thread.
+    /// The main thread's work queue. Before NSApplication.Init there is no main thread, and posted
+    /// work runs at once on the caller's thread. The main thread has no SynchronizationContext:
+    /// awaits resume on the thread pool, and code reaches the main thread through these calls.
     /// </summary>
     internal static class MainThread
     {
@@ -110,11 +86,7 @@ namespace Foundation
 
         internal static bool IsMain => threadId == Environment.CurrentManagedThreadId;
 
-        internal static void MakeCurrentThreadMain()
-        {
-            threadId = Environment.CurrentManagedThreadId;
-            SynchronizationContext.SetSynchronizationContext(new MainThreadSynchronizationContext());
-        }
+        internal static void MakeCurrentThreadMain() => threadId = Environment.CurrentManagedThreadId;
 
         internal static void Post(Action action)
         {
@@ -150,13 +122,6 @@ namespace Foundation
 
         internal static bool TryTake(out Action action, int millisecondsTimeout) =>
             queue.TryTake(out action, millisecondsTimeout);
-
-        sealed class MainThreadSynchronizationContext : SynchronizationContext
-        {
-            public override void Post(SendOrPostCallback d, object state) => MainThread.Post(() => d(state));
-            public override void Send(SendOrPostCallback d, object state) => MainThread.Send(() => d(state));
-            public override SynchronizationContext CreateCopy() => this;
-        }
     }
 
     public class NSThread : NSObject
@@ -218,10 +183,7 @@ namespace Foundation
         public NSNumber(bool value) { this.value = value ? 1 : 0; }
 
         public bool BoolValue => value != 0;
-        public int Int32Value => (int)value;
-        public long Int64Value => (long)value;
         public ushort UInt16Value => (ushort)value;
-        public double DoubleValue => value;
 
         public override bool Equals(object obj) => obj is NSNumber other && other.value == value;
         public override int GetHashCode() => value.GetHashCode();
@@ -250,15 +212,11 @@ namespace Foundation
         public NSDictionary(NSObject key, NSObject value) { Items[key] = value; }
 
         public nuint Count => (nuint)Items.Count;
-        public NSObject[] Keys => Items.Keys.ToArray();
-        public NSObject[] Values => Items.Values.ToArray();
 
         public NSObject this[NSObject key] => key != null && Items.TryGetValue(key, out var value) ? value : null;
         public NSObject this[string key] => this[new NSString(key)];
 
         public bool ContainsKey(NSObject key) => key != null && Items.ContainsKey(key);
-
-        public NSObject ObjectForKey(NSObject key) => this[key];
 
         public override NSObject ValueForKey(NSString key) => this[key];
     }
@@ -425,8 +383,6 @@ namespace Foundation
         {
             lock (observers) observers.Remove(observer as Observer);
         }
-
-        public void PostNotificationName(string aName, NSObject anObject) => Post(new NSNotification(new NSString(aName), anObject));
 
         internal void Post(NSNotification notification)
         {
