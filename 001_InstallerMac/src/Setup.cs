@@ -35,11 +35,11 @@ namespace Installer.Mac
             base.InitializeFirstChance(iocProvider);
             // One shared messenger hub, so all subscribers receive the same messages.
             Mvx.IoCProvider.RegisterSingleton(new MvxMessengerHub() as IMvxMessenger);
-#if !NO_NORVIREX // scratch: needs Norvirex (issue 4)
+#if !SNMP_PENDING // issue 5
             Mvx.IoCProvider.RegisterType<IDiscoverService, ADKCoreDiscoveryService>();
 #endif
             Mvx.IoCProvider.RegisterType<IMainThreadService, MainThreadService>();
-#if !NO_NORVIREX // scratch: needs Norvirex (issue 4)
+#if !SNMP_PENDING // issue 5
             Mvx.IoCProvider.RegisterType<IDeviceCommunicationService, DeviceCommunicationService>();
 #endif
             Mvx.IoCProvider.RegisterType<IAlertService, AlertService>();

@@ -44,7 +44,7 @@ namespace Installer.Mac.Services
                 {
                     ModelName = deviceInfo.ModelName,
                     IpAddress = deviceInfo.IPAddress,
-                    ConnectionType = ConnectionType.LAN,
+                    ConnectionType = ConnectionType.Network,
                     SerialNumber = deviceInfo.SerialNumber
                 };
 
