@@ -1,0 +1,115 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Installer.Tests.MacApp
+{
+    /// <summary>
+    /// The built app (MainClass, AppDelegate and its main loop) as a process started the way the
+    /// README starts it: in 001_InstallerMac, stubs/bin first on PATH, a fresh HOME, web traffic
+    /// through a proxy on 127.0.0.1 (the VendorWeb stand-in, or a closed port). Commands go to
+    /// its standard input; the windows it prints are read back.
+    /// </summary>
+    public sealed class AppProcess : IDisposable
+    {
+        private static readonly string RepoRoot = FindRepoRoot();
+        private readonly Process process;
+        private readonly Process vendorWeb;
+        private readonly StringBuilder output = new StringBuilder();
+        private int mark;
+
+        public AppProcess(string lang = "en_US.UTF-8", bool withVendorWeb = false)
+        {
+            Home = Directory.CreateTempSubdirectory("app-home").FullName;
+            var port = FreePort();
+            var ca = Path.Combine(Home, "vendorweb", "vendorweb-ca.pem");
+            if (withVendorWeb)
+            {
+                vendorWeb = Start(new ProcessStartInfo("dotnet") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "VendorWeb.dll"), "--port", port.ToString(), "--out", Path.GetDirectoryName(ca), "--data", Path.Combine(RepoRoot, "stubs", "VendorWeb", "vendorweb.json") } });
+                vendorWeb.StandardOutput.ReadLine();
+            }
+
+            var start = new ProcessStartInfo("dotnet") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "Installer.Mac.dll") }, WorkingDirectory = Path.Combine(RepoRoot, "001_InstallerMac") };
+            start.Environment["HOME"] = Home;
+            start.Environment["LANG"] = lang;
+            start.Environment["PATH"] = Path.Combine(RepoRoot, "stubs", "bin") + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH");
+            start.Environment["http_proxy"] = start.Environment["https_proxy"] = "http://127.0.0.1:" + port;
+            start.Environment["no_proxy"] = "127.0.0.1,localhost";
+            start.Environment["SSL_CERT_FILE"] = ca;
+            process = Start(start);
+            process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+            process.BeginOutputReadLine();
+        }
+
+        public string Home { get; }
+
+        public void Send(string command) => process.StandardInput.WriteLine(command);
+
+        /// <summary>
+        /// The output printed since the last wait, once it holds all the texts.
+        /// </summary>
+        public string WaitFor(params string[] texts)
+        {
+            for (var deadline = DateTime.UtcNow.AddSeconds(30); ; Thread.Sleep(50))
+            {
+                string seen;
+                lock (output) seen = output.ToString(mark, output.Length - mark);
+                if (Array.TrueForAll(texts, seen.Contains))
+                {
+                    lock (output) mark = output.Length;
+                    return seen;
+                }
+
+                Assert.True(DateTime.UtcNow < deadline, $"Waited for {string.Join(", ", texts)}; the app printed:\n{seen}");
+            }
+        }
+
+        public void Dispose()
+        {
+            if (!process.HasExited)
+            {
+                Send("quit");
+                if (!process.WaitForExit(10000))
+                {
+                    process.Kill();
+                }
+            }
+
+            vendorWeb?.Kill();
+            vendorWeb?.WaitForExit();
+            Directory.Delete(Home, true);
+        }
+
+        private static Process Start(ProcessStartInfo info)
+        {
+            info.RedirectStandardInput = info.RedirectStandardOutput = true;
+            info.StandardOutputEncoding = Encoding.UTF8;
+            return Process.Start(info);
+        }
+
+        private static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static string FindRepoRoot()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "Installer.sln")))
+            {
+                dir = dir.Parent;
+            }
+
+            return dir.FullName;
+        }
+    }
+}
