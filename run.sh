@@ -8,7 +8,10 @@ dotnet build -nologo -v q 001_InstallerMac/Installer.Mac.csproj >&2
 dotnet build -nologo -v q stubs/VendorWeb/VendorWeb.csproj >&2
 run=$PWD/.run
 port=${VENDORWEB_PORT:-8888}
-mkdir -p "$run/home"
+settings="$run/home/Library/Application Support/com.example.setupassistant"
+mkdir -p "$settings"
+# Device discovery searches 127.0.0.1 (the printer stand-in), never by broadcast.
+[ -f "$settings/ExternalSettingFile" ] || echo '{"DiscoveryAddress":"127.0.0.1"}' > "$settings/ExternalSettingFile"
 rm -f "$run/vendorweb/vendorweb-ca.pem"
 dotnet stubs/VendorWeb/bin/Debug/net10.0/VendorWeb.dll --port "$port" --out "$run/vendorweb" > "$run/vendorweb.log" 2>&1 &
 vendorweb=$!
