@@ -1,4 +1,4 @@
-using Norvirex.Common.DeviceControl.BrOID;
+using static Norvirex.Common.DeviceControl.BrOID;
 
 namespace Installer.Mac.Services
 {

@@ -6,7 +6,7 @@ namespace Installer.Core.Models
     public class ExternalSetting
     {
         /// <summary>
-        /// Every member defaults to "Prod" when the setting file omits it.
+        /// Every server member defaults to "Prod" when the setting file omits it.
         /// </summary>
         [DataMember]
         public string EZServerConfig { get; set; } = "Prod";
@@ -16,5 +16,11 @@ namespace Installer.Core.Models
 
         [DataMember]
         public string LicenseManageServerConfig { get; set; } = "Prod";
+
+        /// <summary>
+        /// The address that network discovery searches; empty searches by broadcast.
+        /// </summary>
+        [DataMember]
+        public string DiscoveryAddress { get; set; } = string.Empty;
     }
 }

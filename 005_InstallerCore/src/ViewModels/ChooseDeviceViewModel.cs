@@ -396,7 +396,7 @@ namespace Installer.Core.ViewModels
                 isDeviceFound = true;
                 await LogOutput.GetInstance().WriteAsync(LogOutput.Event.Information, $"Device Founded. Name:{dev.ModelName}, Ip:{dev.IpAddress}, S/N:{dev.SerialNumber}.");
                 this.UpdateDeviceList(dev);
-            }, discoverCancelToken.Token, string.Empty);
+            }, discoverCancelToken.Token, ApplicationService.Instance.ExternalSettings.DiscoveryAddress);
             Task.Run(async () =>
             {
                 var isNothingFound = true;
