@@ -45,7 +45,7 @@ namespace Installer.Tests.Snmp
 
             protected override IBrConnection CreateConnection(string hostName)
             {
-                var socket = Norvirex.Environment.Current.NetworkClientFactory.CreateSocket(BrProtocolType.Udp);
+                var socket = global::Norvirex.Environment.Current.NetworkClientFactory.CreateSocket(BrProtocolType.Udp);
                 socket.Connect(hostName, _port);
                 return new BrNetworkConnection(socket);
             }

@@ -8,7 +8,7 @@ namespace Norvirex.Common.DeviceControl
     /// Reads the device's MIB objects over a connected BrSnmpClient. Each query object keeps its
     /// own value and the result of the request that read it.
     /// </summary>
-    public class BrOID
+    public partial class BrOID
     {
         private const string READ_COMMUNITY = "public";
 
