@@ -35,13 +35,9 @@ namespace Installer.Mac
             base.InitializeFirstChance(iocProvider);
             // One shared messenger hub, so all subscribers receive the same messages.
             Mvx.IoCProvider.RegisterSingleton(new MvxMessengerHub() as IMvxMessenger);
-#if !SNMP_PENDING // issue 5
             Mvx.IoCProvider.RegisterType<IDiscoverService, ADKCoreDiscoveryService>();
-#endif
             Mvx.IoCProvider.RegisterType<IMainThreadService, MainThreadService>();
-#if !SNMP_PENDING // issue 5
             Mvx.IoCProvider.RegisterType<IDeviceCommunicationService, DeviceCommunicationService>();
-#endif
             Mvx.IoCProvider.RegisterType<IAlertService, AlertService>();
             Mvx.IoCProvider.RegisterType<ILocaleService, LocaleService>();
             Mvx.IoCProvider.RegisterType<ICircleIndicatorService, CircleIndicatorService>();

@@ -7,6 +7,7 @@ using Norvirex.Connection.Network;
 using Norvirex.IO;
 using Installer.Core.DiscoveryHelper;
 using Installer.Core.Models;
+using Installer.Common.Models;
 
 namespace Installer.Mac.Services
 {
