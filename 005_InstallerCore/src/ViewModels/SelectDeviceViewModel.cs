@@ -401,7 +401,10 @@ namespace Installer.Core.ViewModels
                     udpClient.Client.ReceiveTimeout = 500;
 
                     var data = new byte[1]; // 1バイトだけのデータ
-                    var remoteEndPoint = new IPEndPoint(IPAddress.Broadcast, 9);
+                    // The discovery address of the external setting file, when set, takes the
+                    // place of the broadcast address.
+                    var address = ApplicationService.Instance.ExternalSettings?.DiscoveryAddress;
+                    var remoteEndPoint = new IPEndPoint(string.IsNullOrEmpty(address) ? IPAddress.Broadcast : IPAddress.Parse(address), 9);
 
                     await udpClient.SendAsync(data, data.Length, remoteEndPoint).WaitAsync(TimeSpan.FromMilliseconds(1000), cancellationToken);
                 }
