@@ -43,7 +43,7 @@ namespace Installer.Tests.Print
 
         private static IBrConnection Open(int port)
         {
-            var socket = Norvirex.Environment.Current.NetworkClientFactory.CreateSocket(BrProtocolType.Tcp);
+            var socket = global::Norvirex.Environment.Current.NetworkClientFactory.CreateSocket(BrProtocolType.Tcp);
             socket.Connect("127.0.0.1", port);
             return new BrNetworkConnection(socket);
         }
