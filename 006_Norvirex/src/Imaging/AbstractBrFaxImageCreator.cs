@@ -9,7 +9,6 @@ using Norvirex.Common;
 using Norvirex.Common.Device;
 using Norvirex.Common.DeviceControl;
 using static Norvirex.Common.BrDeviceMasterData;
-using ADKCore.Mac.IO;
 
 namespace Norvirex.Imaging
 {

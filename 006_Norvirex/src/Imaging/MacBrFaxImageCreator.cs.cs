@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using Norvirex.OpenBr.Util;
-using Norvirex.OpenBr.Drawing;
 using CoreGraphics;
 
 namespace Norvirex.Imaging
