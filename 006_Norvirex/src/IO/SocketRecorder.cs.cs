@@ -39,12 +39,12 @@ namespace Norvirex.IO
 
             public BrTcpClient CreateTcpClient(string hostName, int port)
             {
-                return null;
+                return new BrSocketTcpClient(this, hostName, port);
             }
 
             public BrUdpClient CreateUdpClient(string hostName, int port)
             {
-                return null;
+                return new BrSocketUdpClient(this, hostName, port);
             }
 
             public IBrUdpSocket CreateUdpSocket(BrAddressFamily addressFamily,

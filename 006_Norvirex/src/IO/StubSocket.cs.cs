@@ -29,12 +29,12 @@ namespace Norvirex.IO
 
             public BrTcpClient CreateTcpClient(string hostName, int port)
             {
-                return null;
+                return new BrSocketTcpClient(this, hostName, port);
             }
 
             public BrUdpClient CreateUdpClient(string hostName, int port)
             {
-                return null;
+                return new BrSocketUdpClient(this, hostName, port);
             }
 
             public IBrUdpSocket CreateUdpSocket(BrAddressFamily addressFamily,
@@ -117,11 +117,11 @@ namespace Norvirex.IO
                     // that much room after byteOffset.
                     return System.Text.Encoding.UTF8.GetBytes(str, 0, str.Length, buffer, byteOffset);
                 }
-                // Each call disposes the previous stream and reopens Receive_{datacount}.basedata,
-                // so reading starts at the first byte of that file on every call. Without
+                // The first receive after a send disposes the previous stream and opens
+                // Receive_{datacount}.basedata; later receives read on in it. Without
                 // ReceiveDataSetDir, reads continue from DeviceSentData, which must then be set,
                 // and Read returns 0 at its end.
-                if (ReceiveDataSetDir != null)
+                if (ReceiveDataSetDir != null && _direction != SocketRecorder.SocketDirection.Receive)
                 {
                     _direction = SocketRecorder.SocketDirection.Receive;
                     var recFile = ReceiveDataSetDir.GetFile(String.Format("Receive_{0}.basedata", datacount));
@@ -141,7 +141,7 @@ namespace Norvirex.IO
                     string str = "+OK";
                     return System.Text.Encoding.UTF8.GetBytes(str, 0, str.Length, buffer, 0);
                 }
-                if (ReceiveDataSetDir != null)
+                if (ReceiveDataSetDir != null && _direction != SocketRecorder.SocketDirection.Receive)
                 {
                     _direction = SocketRecorder.SocketDirection.Receive;
                     var recFile = ReceiveDataSetDir.GetFile(String.Format("Receive_{0}.basedata", datacount));

@@ -293,7 +293,7 @@ namespace Norvirex.Imaging
 
                 points[1] = new BrPoint(info.RightTopX, info.RightTopY);
 
-                points[2] = new BrPoint(info.RightTopX, info.RightTopY);
+                points[2] = new BrPoint(info.LeftBottomX, info.LeftBottomY);
 
                 imageCreator.DeskewImage(brimage, points);
             }

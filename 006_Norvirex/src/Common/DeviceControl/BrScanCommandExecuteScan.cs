@@ -94,7 +94,7 @@ namespace Norvirex.Common.DeviceControl
                 // Feature checks reject settings that the older protocol generations cannot encode
                 // in the command.
                 if (context.scanProtocol < BrScanCommandParameters.BrScanProtocolGeneration.ScanProtocol_2005
-                    && context.duplex != BrScanCommandParameters.BrScanDuplexMode.DuplexNone)
+                    && context.duplex != Norvirex.Common.Device.BrDuplex.Simplex)
                 {
                     throw new System.ArgumentException("The scan protocol before 2005 does not support Duplex Scan.");
                 }
