@@ -1,5 +1,6 @@
 using Norvirex.Common.DeviceControl;
 using Installer.Core.Models;
+using Installer.Common.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;
