@@ -161,8 +161,9 @@ namespace Printer
             {
                 return AnswerCommand(command);
             }
-            catch (Exception e) when (e is KeyNotFoundException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception)
             {
+                // A command it can't read.
                 return new[] { InvalidCommand };
             }
         }
