@@ -10,7 +10,7 @@ namespace Norvirex.Environment
     /// <summary>
     /// Class encapsulates ADKCore.
     /// </summary>
-    public partial class Current
+    public class Current
     {
         /// <summary>
         /// PublicationOnly means that under concurrent first access a factory may run more than
@@ -19,6 +19,7 @@ namespace Norvirex.Environment
         /// </summary>
         static Lazy<BrFileSystem> _file = new Lazy<BrFileSystem>(() => { return CreateBrFileSystem(); }, LazyThreadSafetyMode.PublicationOnly);
         static Lazy<IBrNetworkClientFactory> _netClient = new Lazy<IBrNetworkClientFactory>(() => { return CreateNetworkClientFactory(); }, LazyThreadSafetyMode.PublicationOnly);
+        static Lazy<IBrImageFactory> _imageFactory = new Lazy<IBrImageFactory>(() => { return CreateImageFactory(); }, LazyThreadSafetyMode.PublicationOnly);
 
         /// <summary>
         /// <para>Targeting:.NET Droid .NET iOS UWP CsWinFrm CsWinWpf MacXamarin</para>
@@ -57,6 +58,23 @@ namespace Norvirex.Environment
         }
 
         /// <summary>
+        /// <para>Targeting:.NET Droid iOS UWP CsWinFrm CsWinWpf</para>
+        /// Image factory.
+        /// </summary>
+        public static IBrImageFactory ImageFactory
+        {
+            get
+            {
+                var imageFactory = _imageFactory.Value;
+                if (imageFactory == null)
+                {
+                    throw new NotImplementedException("Sorry. This target framework is not supported.");
+                }
+                return imageFactory;
+            }
+        }
+
+        /// <summary>
         /// ADK初期化処理
         /// </summary> 
         public static void InitializeADKCore()
@@ -80,6 +98,11 @@ namespace Norvirex.Environment
             }
         }
 
+        static IBrImageFactory CreateImageFactory()
+        {
+            return new MacBrImageFactory();
+        }
+
         /// <summary>
         /// Each CreatePhoenixControl or CreateSerioClient call returns a new instance; nothing is
         /// cached.
@@ -101,6 +124,14 @@ namespace Norvirex.Environment
 
         public static IBrSerioControl CreateSerioClient( IBrSerioControlConfig config ) {
             return new BrSerioControlImpl( config, true );
+        }
+
+        /// <summary>
+        /// <para>Targeting:.NET Droid .NET iOS UWP MacXamarin</para>
+        /// </summary>
+        public static IBrFaxImageCreator CreateFaxImageCreator()
+        {
+            return new MacBrFaxImageCreator();
         }
 
         /// <remarks>
