@@ -12,6 +12,9 @@ settings="$run/home/Library/Application Support/com.example.setupassistant"
 mkdir -p "$settings"
 # Device discovery searches 127.0.0.1 (the printer stand-in), never by broadcast.
 [ -f "$settings/ExternalSettingFile" ] || echo '{"DiscoveryAddress":"127.0.0.1"}' > "$settings/ExternalSettingFile"
+# The printer stand-in is also on the USB stand-in's bus (DeviceIOKit), its print channel the raw port 9100.
+echo 'vendor=0x04F9;product=0x1000;serial=E00000A000001;name=PX-1000;vendorName=Contoso' > "$run/usb-devices"
+export DEVICEIOKIT_DEVICES="$run/usb-devices"
 rm -f "$run/vendorweb/vendorweb-ca.pem"
 dotnet stubs/VendorWeb/bin/Debug/net10.0/VendorWeb.dll --port "$port" --out "$run/vendorweb" > "$run/vendorweb.log" 2>&1 &
 vendorweb=$!

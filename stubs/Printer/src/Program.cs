@@ -32,7 +32,7 @@ namespace Printer
             {
                 printer.Start();
                 Lpd.Start(PrintData.Load(dataFile));
-                Raw9100.Start(PrintData.Load(dataFile));
+                Raw9100.Start(PrintData.Load(dataFile), Raw9100.DefaultPort, printer.Data);
                 ScanPort.Start(dataFile);
                 Console.WriteLine($"Printer stand-in on 127.0.0.1: SNMP udp/{printer.Snmp.Port}, data {dataFile}");
                 Thread.Sleep(Timeout.Infinite);

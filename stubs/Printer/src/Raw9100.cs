@@ -15,7 +15,8 @@ namespace Printer
     /// file of its own under PrintData.JobFolder; the file goes to Jobs. A line "@PJL INFO
     /// CATEGORY" in it (UEL before it allowed) is answered at once: the line echoed, the
     /// category's lines from PrintData.PjlInfo ("?" for a category it doesn't hold), each
-    /// ending in CR LF, then a form feed.
+    /// ending in CR LF, then a form feed. A line "@PJL DMINFO ASCIIHEX=..." gets its PML reply
+    /// (Pml) from the printer's SNMP values, when it was started with them.
     /// </summary>
     public sealed class Raw9100 : IDisposable
     {
@@ -30,6 +31,7 @@ namespace Printer
         private const int MAX_LINE = 256;
 
         private readonly PrintData _print;
+        private readonly PrinterData _values;
         private readonly TcpListener _listener;
 
         public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
@@ -39,9 +41,10 @@ namespace Printer
         /// </summary>
         public BlockingCollection<string> Jobs { get; } = new BlockingCollection<string>();
 
-        private Raw9100(PrintData print, int port)
+        private Raw9100(PrintData print, int port, PrinterData values)
         {
             _print = print;
+            _values = values;
             _listener = new TcpListener(IPAddress.Loopback, port);
             _listener.Start();
         }
@@ -49,9 +52,9 @@ namespace Printer
         /// <summary>
         /// Port 0 takes a free port (tests).
         /// </summary>
-        public static Raw9100 Start(PrintData print, int port = DefaultPort)
+        public static Raw9100 Start(PrintData print, int port = DefaultPort, PrinterData values = null)
         {
-            var raw = new Raw9100(print, port);
+            var raw = new Raw9100(print, port, values);
             new Thread(raw.Serve) { IsBackground = true, Name = "raw 9100" }.Start();
             return raw;
         }
@@ -117,6 +120,12 @@ namespace Printer
         private void Answer(Stream stream, string line)
         {
             var command = line.Replace(UEL, "").TrimEnd('\r', ' ');
+            if (_values != null && command.StartsWith(Pml.DMINFO))
+            {
+                var pml = Encoding.ASCII.GetBytes(Pml.Reply(_values, command) + "\r\n\f");
+                stream.Write(pml, 0, pml.Length);
+                return;
+            }
             if (!command.StartsWith(INFO))
             {
                 return;
