@@ -88,6 +88,7 @@ namespace AppKit
     {
         NSCell cell;
         string stringValue = string.Empty;
+        NSAttributedString attributed;
 
         public NSControl() { }
 
@@ -105,10 +106,15 @@ namespace AppKit
             set => stringValue = value ?? string.Empty;
         }
 
+        /// <summary>The attributed string set last, while the text is still its text.</summary>
         public virtual NSAttributedString AttributedStringValue
         {
-            get => new NSAttributedString(StringValue);
-            set => StringValue = value?.Value;
+            get => attributed?.Value == StringValue ? attributed : new NSAttributedString(StringValue);
+            set
+            {
+                attributed = value;
+                StringValue = value?.Value;
+            }
         }
 
         public virtual NSFont Font { get; set; }

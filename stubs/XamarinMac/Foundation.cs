@@ -317,10 +317,13 @@ namespace Foundation
 
         public nint Length => text.Length;
 
+        /// <summary>The NSLink attribute's value, if one was added: what a click on the text opens.</summary>
+        internal NSObject Link { get; set; }
+
         public override string ToString() => text;
     }
 
-    /// <summary>Holds the text; attributes are accepted and checked against the text, but nothing draws them.</summary>
+    /// <summary>Holds the text and its link; attributes are accepted and checked against the text, but nothing draws them.</summary>
     public class NSMutableAttributedString : NSAttributedString
     {
         public NSMutableAttributedString() : base(string.Empty) { }
@@ -329,7 +332,12 @@ namespace Foundation
 
         public NSMutableAttributedString(NSAttributedString other) : base(other.Value) { }
 
-        public void AddAttribute(NSString attributeName, NSObject value, NSRange range) => CheckRange(range);
+        public void AddAttribute(NSString attributeName, NSObject value, NSRange range)
+        {
+            CheckRange(range);
+            if (attributeName.Equals(AppKit.NSStringAttributeKey.Link))
+                Link = value;
+        }
 
         public void BeginEditing() { }
 

@@ -81,14 +81,14 @@ namespace Installer.Core.ViewModels
         }
 
         /// <summary>
-        /// Strips a leading "Rendatix " and turns spaces into underscores, e.g. "Rendatix QL 800"
-        /// becomes "QL_800".
+        /// Strips a leading "Contoso " and turns spaces into underscores, e.g. "Contoso PX 1000"
+        /// becomes "PX_1000".
         /// </summary>
         private string GetProductName(string modelName)
         {
-            if (modelName.StartsWith("Rendatix "))
+            if (modelName.StartsWith("Contoso "))
             {
-                modelName = modelName.Replace("Rendatix ", string.Empty);
+                modelName = modelName.Replace("Contoso ", string.Empty);
             }
             return modelName.Replace(" ", "_");
         }

@@ -114,7 +114,7 @@ namespace Installer.Core.ViewModels
                     await this.ShowViewModel(typeof(BocLogSetupViewModel), null);
                 }
                 else if (ApplicationService.Instance.CurrentDeviceInformation.IsSupportIPS
-                         && !Directory.Exists("/Applications/Rendatix iPrint&Scan.app"))
+                         && !Directory.Exists("/Applications/Contoso iPrint&Scan.app"))
                 {
                     await this.ShowViewModel(typeof(IPSDownloadViewModel), null);
                 }

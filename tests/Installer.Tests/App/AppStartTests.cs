@@ -35,8 +35,8 @@ namespace Installer.Tests.MacApp
             app.WaitFor("ModelNameTitle: NSTextField \"Select Your Model\"");
 
             // The model list joins ModelInfo.xml with the server's (the stand-in's) product names.
-            app.Send("type InputDeviceName X1");
-            app.WaitFor("DeviceDropDownTableView: NSTableView \"[0] MFC-X100DW; [1] MFC-X110CDW\"");
+            app.Send("type InputDeviceName PX");
+            app.WaitFor("DeviceDropDownTableView: NSTableView \"[0] PX-3000; [1] PX-1000; [2] PX-1100; [3] PX-2000\"");
         }
 
         [Fact]
