@@ -11,7 +11,8 @@ namespace Printer
     /// <summary>
     /// Answers SNMP v1 get and set requests from PrinterData (RFC 1157). A get takes the read or the
     /// write community, a set only the write community (the read community gets noSuchName); other
-    /// communities, other versions, other PDUs and malformed datagrams get no answer.
+    /// communities, other versions, other PDUs and malformed datagrams get no answer. Each set done
+    /// is printed.
     /// </summary>
     public sealed class SnmpAgent : IDisposable
     {
@@ -102,6 +103,7 @@ namespace Printer
                     if (index == 0)
                     {
                         _data.Set(oids.Zip(values, (oid, value) => new KeyValuePair<string, object>(oid, value)));
+                        Console.WriteLine("SNMP set " + string.Join(", ", oids.Zip(values, (oid, value) => $"{oid}={(value is byte[] bytes ? Convert.ToHexString(bytes) : value)}")));
                     }
                 }
                 else
