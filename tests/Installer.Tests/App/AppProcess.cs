@@ -27,17 +27,16 @@ namespace Installer.Tests.MacApp
         private int mark;
 
         /// <summary>
-        /// vendorWebData: the stand-in's data file (default stubs/VendorWeb/vendorweb.json);
         /// environment: more variables for the app (e.g. SETUPWIZARD_EXIT_CODE).
         /// </summary>
-        public AppProcess(string lang = "en_US.UTF-8", bool withVendorWeb = false, string vendorWebData = null, params (string Name, string Value)[] environment)
+        public AppProcess(string lang = "en_US.UTF-8", bool withVendorWeb = false, params (string Name, string Value)[] environment)
         {
             Home = Directory.CreateTempSubdirectory("app-home").FullName;
             var settings = Directory.CreateDirectory(Path.Combine(Home, "Library", "Application Support", "com.example.setupassistant")).FullName;
             File.WriteAllText(Path.Combine(settings, "ExternalSettingFile"), "{\"DiscoveryAddress\":\"127.0.0.1\"}");
             if (withVendorWeb)
             {
-                StartVendorWeb(vendorWebData);
+                StartVendorWeb();
             }
 
             var start = new ProcessStartInfo("dotnet") { ArgumentList = { Path.Combine(AppContext.BaseDirectory, "Installer.Mac.dll") }, WorkingDirectory = Path.Combine(RepoRoot, "001_InstallerMac") };

@@ -32,6 +32,7 @@ namespace Installer.Tests.MacApp
             app.Send("click NextButton");
             app.WaitFor("ICCTitle: NSTextField \"Usage Information\"");
             app.Send("click NextButton");
+            app.WaitFor("Indicator:");
             app.WaitFor("ModelNameTitle: NSTextField \"Select Your Model\"");
 
             // The model list joins ModelInfo.xml with the server's (the stand-in's) product names.
