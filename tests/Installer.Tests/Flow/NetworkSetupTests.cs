@@ -47,7 +47,7 @@ namespace Installer.Tests.Flow
         /// Agrees to the EULA and the privacy policy (not Canada: no ICC), so SelectDevice asks the
         /// server for its model list.
         /// </summary>
-        private static void Agree(AppProcess app)
+        internal static void Agree(AppProcess app)
         {
             app.WaitFor("LicenseAgreementTitle:");
             app.Send("click AgreeCheckbox");
@@ -69,7 +69,7 @@ namespace Installer.Tests.Flow
         /// <summary>
         /// Picks PX-1000 (the stand-in printer's model) on SelectDevice and goes on.
         /// </summary>
-        private static void PickModel(AppProcess app)
+        internal static void PickModel(AppProcess app)
         {
             WaitForModelList(app);
             app.Send("type InputDeviceName PX-1000");
@@ -81,7 +81,7 @@ namespace Installer.Tests.Flow
         /// <summary>
         /// Waits for discovery to list the stand-in printer, picks it and goes on.
         /// </summary>
-        private static void ChooseFoundPrinter(AppProcess app)
+        internal static void ChooseFoundPrinter(AppProcess app)
         {
             app.WaitFor("FoundDeviceTableView: NSTableView \"[0] ");
             app.Send("select FoundDeviceTableView 0");

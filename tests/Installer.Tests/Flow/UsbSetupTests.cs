@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using Installer.Common.Models;
 using Installer.Mac.Services;
+using Installer.Tests.MacApp;
 using Printer;
 using Xunit;
 
@@ -48,7 +49,34 @@ namespace Installer.Tests.Flow
         }
 
         [Fact]
-        public void OverUsbTheDeviceInfoComesAsPmlStringsOnThePrintChannelAndAGoneDeviceIsAConnectionError()
+        public void AUsbPrinterIsSetUpFromEulaToCompletedWithItsInitialSetupReadOverPml()
+        {
+            using var printer = new UsbPrinter(initCompleted: 0);
+            using var app = new AppProcess(withVendorWeb: true, environment: (DevicesVariable, printer.DevicesFile));
+            NetworkSetupTests.Agree(app);
+            NetworkSetupTests.PickModel(app);
+
+            // ChooseDevice lists the printer off the USB bus (no SNMP agent runs here); Next reads
+            // it over PML: not set up yet, so InitSetup, whose re-check reads it again.
+            NetworkSetupTests.ChooseFoundPrinter(app);
+            app.WaitFor("TitleLabel: NSTextField \"Machine Initial Setup\"");
+            app.Send("click InitCompletedCheckbox");
+            app.Send("click NextButton");
+            app.WaitFor("MessageText: NSTextField \"Setup Not Complete\"");
+            app.Send("click OK");
+            printer.SetInit(1);
+            app.Send("click NextButton");
+
+            // No usage-log switch over USB: the app store page, then Completed.
+            app.WaitFor("TitleLabel: NSTextField \"Print&Scan App\"");
+            app.Send("click DownloadButton");
+            app.WaitFor("CompletedTitleLabel: NSTextField \"Setup Complete\"");
+            app.Send("click CloseButton");
+            Assert.True(app.Exited());
+        }
+
+        [Fact]
+        public void OverUsbTheDeviceInfoComesAsPmlStringsAndAGoneDeviceIsAConnectionError()
         {
             using var printer = new UsbPrinter(initCompleted: 1);
             Environment.SetEnvironmentVariable(DevicesVariable, printer.DevicesFile);
@@ -60,8 +88,6 @@ namespace Installer.Tests.Flow
                 // The set-up flag 1 and IPS support 1 come as the text "1" (hex 31), read as 31 - 30.
                 var service = new DeviceCommunicationService();
                 Assert.Equal((false, (int?)1, true, false, false, "Ver.Z 1.00"), service.GetDeviceInfo(device));
-                printer.SetInit(0);
-                Assert.Equal((false, false), service.GetDeviceInitCompleted(device.Vid, device.Pid, Serial, default));
 
                 Environment.SetEnvironmentVariable(DevicesVariable, null);
                 Assert.Equal((true, null, false, false, false, string.Empty), service.GetDeviceInfo(device));
