@@ -79,30 +79,30 @@ namespace Installer.Tests.Core
         {
             ApplicationService.Instance.DeviceInfoList = new List<DeviceInformation>
             {
-                new DeviceInformation { ID = 1, ModelName = "Contoso HL-100", DeviceName = "HL-100" },
-                new DeviceInformation { ID = 2, ModelName = "Contoso MFC-J200", DeviceName = "MFC-J200 series" },
-                new DeviceInformation { ID = 3, ModelName = "Contoso MFC-J205", DeviceName = "MFC-J200 series" },
+                new DeviceInformation { ID = 1, ModelName = "Contoso PX-100", DeviceName = "PX-100" },
+                new DeviceInformation { ID = 2, ModelName = "Contoso PX-200", DeviceName = "PX-200 series" },
+                new DeviceInformation { ID = 3, ModelName = "Contoso PX-205", DeviceName = "PX-200 series" },
             };
             var select = app.Show<SelectDeviceViewModel>();
-            select.SourceDeviceList = new List<string> { "HL-100", "MFC-J200 series" };
+            select.SourceDeviceList = new List<string> { "PX-100", "PX-200 series" };
             select.DeviceMapForSearch = new Dictionary<string, List<string>>
             {
-                ["HL-100"] = new List<string> { "Contoso HL-100" },
-                ["MFC-J200 series"] = new List<string> { "Contoso MFC-J200", "Contoso MFC-J205" },
+                ["PX-100"] = new List<string> { "Contoso PX-100" },
+                ["PX-200 series"] = new List<string> { "Contoso PX-200", "Contoso PX-205" },
             };
 
-            select.DeviceName = "mfc-j2";
-            Assert.Equal(new[] { "MFC-J200 SERIES" }, select.MatchedDeviceNameList);
+            select.DeviceName = "px-2";
+            Assert.Equal(new[] { "PX-200 SERIES" }, select.MatchedDeviceNameList);
             Assert.False(select.IsEnabled);
-            select.DeviceName = "MFC-J200 series";
+            select.DeviceName = "PX-200 series";
             Assert.True(select.IsEnabled);
 
             select.NextCommand.Execute();
             var (request, choose) = app.Shown<ChooseDeviceViewModel>();
             Assert.Equal("2,3", request.ParameterValues["TargetDeviceID"]);
-            choose.UpdateDeviceList(new ModelInfoObject { ModelName = "HL-100", IpAddress = "127.0.0.2", ConnectionType = ConnectionType.Network });
-            choose.UpdateDeviceList(new ModelInfoObject { ModelName = "MFC-J205", IpAddress = "127.0.0.1", ConnectionType = ConnectionType.Network });
-            Assert.Equal(new[] { "Contoso MFC-J205" }, choose.FoundDeviceList.Select(d => d.ModelName));
+            choose.UpdateDeviceList(new ModelInfoObject { ModelName = "PX-100", IpAddress = "127.0.0.2", ConnectionType = ConnectionType.Network });
+            choose.UpdateDeviceList(new ModelInfoObject { ModelName = "PX-205", IpAddress = "127.0.0.1", ConnectionType = ConnectionType.Network });
+            Assert.Equal(new[] { "Contoso PX-205" }, choose.FoundDeviceList.Select(d => d.ModelName));
         }
     }
 }
