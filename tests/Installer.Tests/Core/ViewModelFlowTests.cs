@@ -92,7 +92,7 @@ namespace Installer.Tests.Core
             };
 
             select.DeviceName = "px-2";
-            Assert.Equal(new[] { "PX-200 SERIES" }, select.MatchedDeviceNameList);
+            Assert.Equal(new[] { "PX-200 series" }, select.MatchedDeviceNameList);
             Assert.False(select.IsEnabled);
             select.DeviceName = "PX-200 series";
             Assert.True(select.IsEnabled);
