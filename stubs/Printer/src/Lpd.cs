@@ -19,25 +19,20 @@ namespace Printer
     /// data file when the client ends it is kept in a folder of its own under PrintData.JobFolder,
     /// each file under its own name, and the folder goes to Jobs. A cut connection drops the job.
     /// </summary>
-    public sealed class Lpd : IDisposable
+    public sealed class Lpd : TcpPort
     {
         public const int DefaultPort = 515;
 
         private readonly PrintData _print;
-        private readonly TcpListener _listener;
-
-        public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
 
         /// <summary>
         /// The folders of the jobs kept, in order.
         /// </summary>
         public BlockingCollection<string> Jobs { get; } = new BlockingCollection<string>();
 
-        private Lpd(PrintData print, int port)
+        private Lpd(PrintData print, int port) : base(port, "LPD")
         {
             _print = print;
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
         }
 
         /// <summary>
@@ -46,30 +41,11 @@ namespace Printer
         public static Lpd Start(PrintData print, int port = DefaultPort)
         {
             var lpd = new Lpd(print, port);
-            new Thread(lpd.Serve) { IsBackground = true, Name = "LPD" }.Start();
+            lpd.Run();
             return lpd;
         }
 
-        private void Serve()
-        {
-            try
-            {
-                while (true)
-                {
-                    var client = _listener.AcceptTcpClient();
-                    new Thread(() => Receive(client)) { IsBackground = true, Name = "LPD job" }.Start();
-                }
-            }
-            catch (SocketException)
-            {
-                // Stopped by Dispose.
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-        }
-
-        private void Receive(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             using (var stream = client.GetStream())
@@ -166,11 +142,6 @@ namespace Printer
                 line.WriteByte((byte)b);
             }
             return Encoding.UTF8.GetString(line.ToArray());
-        }
-
-        public void Dispose()
-        {
-            _listener.Stop();
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Printer
     /// ending in CR LF, then a form feed. A line "@PJL DMINFO ASCIIHEX=..." gets its PML reply
     /// (Pml) from the printer's SNMP values, when it was started with them.
     /// </summary>
-    public sealed class Raw9100 : IDisposable
+    public sealed class Raw9100 : TcpPort
     {
         public const int DefaultPort = 9100;
 
@@ -32,21 +32,16 @@ namespace Printer
 
         private readonly PrintData _print;
         private readonly PrinterData _values;
-        private readonly TcpListener _listener;
-
-        public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
 
         /// <summary>
         /// The files of the jobs kept, in order.
         /// </summary>
         public BlockingCollection<string> Jobs { get; } = new BlockingCollection<string>();
 
-        private Raw9100(PrintData print, int port, PrinterData values)
+        private Raw9100(PrintData print, int port, PrinterData values) : base(port, "raw 9100")
         {
             _print = print;
             _values = values;
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
         }
 
         /// <summary>
@@ -55,30 +50,11 @@ namespace Printer
         public static Raw9100 Start(PrintData print, int port = DefaultPort, PrinterData values = null)
         {
             var raw = new Raw9100(print, port, values);
-            new Thread(raw.Serve) { IsBackground = true, Name = "raw 9100" }.Start();
+            raw.Run();
             return raw;
         }
 
-        private void Serve()
-        {
-            try
-            {
-                while (true)
-                {
-                    var client = _listener.AcceptTcpClient();
-                    new Thread(() => Receive(client)) { IsBackground = true, Name = "raw 9100 job" }.Start();
-                }
-            }
-            catch (SocketException)
-            {
-                // Stopped by Dispose.
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-        }
-
-        private void Receive(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             var path = _print.NewJobPath("raw") + ".prn";
             using (client)
@@ -143,11 +119,6 @@ namespace Printer
             reply.Append('\f');
             var bytes = Encoding.UTF8.GetBytes(reply.ToString());
             stream.Write(bytes, 0, bytes.Length);
-        }
-
-        public void Dispose()
-        {
-            _listener.Stop();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Printer
     /// mode, resolution and area; the feeder is then empty, and a scan of an empty feeder gets
     /// 0xC2 (no paper). Anything else gets 0xD0 (invalid command).
     /// </summary>
-    public sealed class ScanPort : IDisposable
+    public sealed class ScanPort : TcpPort
     {
         public const int DefaultPort = 54921;
 
@@ -44,16 +44,13 @@ namespace Printer
             ["adfDuplexOpticalResolution"] = (62, 2), ["adfCapacity"] = (67, 2), ["pageCountsSpecify"] = (69, 1),
         };
 
-        private readonly TcpListener _listener;
         private readonly byte[] _configuration = new byte[70];
         private readonly List<string> _sources;
         private readonly int _pageDpi, _pageWidth, _pageHeight;
         private readonly byte[][] _bands;
         private int _documents;
 
-        public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
-
-        private ScanPort(string dataFile, int port)
+        private ScanPort(string dataFile, int port) : base(port, "scan port")
         {
             using (var document = JsonDocument.Parse(File.ReadAllText(dataFile)))
             {
@@ -78,7 +75,6 @@ namespace Printer
                 _pageHeight = page.GetProperty("height").GetInt32();
                 _bands = page.GetProperty("bands").EnumerateArray().Select(b => Convert.FromHexString(b.GetString())).ToArray();
             }
-            _listener = new TcpListener(IPAddress.Loopback, port);
         }
 
         /// <summary>
@@ -87,36 +83,11 @@ namespace Printer
         public static ScanPort Start(string dataFile, int port = DefaultPort)
         {
             var scanPort = new ScanPort(dataFile, port);
-            scanPort._listener.Start();
-            new Thread(scanPort.Accept) { IsBackground = true, Name = "scan port" }.Start();
+            scanPort.Run();
             return scanPort;
         }
 
-        public void Dispose()
-        {
-            _listener.Stop();
-        }
-
-        private void Accept()
-        {
-            try
-            {
-                while (true)
-                {
-                    var client = _listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true, Name = "scan session" }.Start();
-                }
-            }
-            catch (SocketException)
-            {
-                // Stopped by Dispose.
-            }
-            catch (ObjectDisposedException)
-            {
-            }
-        }
-
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             using (var stream = client.GetStream())
