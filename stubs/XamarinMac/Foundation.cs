@@ -124,6 +124,18 @@ namespace Foundation
             queue.TryTake(out action, millisecondsTimeout);
     }
 
+    public class NSThread : NSObject
+    {
+        /// <summary>True on the main loop's thread, and on any thread before the loop has a main thread.</summary>
+        public static bool IsMain => !MainThread.IsStarted || MainThread.IsMain;
+    }
+
+    public class NSFileManager : NSObject
+    {
+        /// <summary>The user's home folder ($HOME).</summary>
+        public static string HomeDirectory => System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
+    }
+
     public class NSCoder : NSObject
     {
     }
@@ -305,10 +317,13 @@ namespace Foundation
 
         public nint Length => text.Length;
 
+        /// <summary>The NSLink attribute's value, if one was added: what a click on the text opens.</summary>
+        internal NSObject Link { get; set; }
+
         public override string ToString() => text;
     }
 
-    /// <summary>Holds the text; attributes are accepted and checked against the text, but nothing draws them.</summary>
+    /// <summary>Holds the text and its link; attributes are accepted and checked against the text, but nothing draws them.</summary>
     public class NSMutableAttributedString : NSAttributedString
     {
         public NSMutableAttributedString() : base(string.Empty) { }
@@ -317,7 +332,12 @@ namespace Foundation
 
         public NSMutableAttributedString(NSAttributedString other) : base(other.Value) { }
 
-        public void AddAttribute(NSString attributeName, NSObject value, NSRange range) => CheckRange(range);
+        public void AddAttribute(NSString attributeName, NSObject value, NSRange range)
+        {
+            CheckRange(range);
+            if (attributeName.Equals(AppKit.NSStringAttributeKey.Link))
+                Link = value;
+        }
 
         public void BeginEditing() { }
 

@@ -7,6 +7,7 @@ using Norvirex.Connection.Network;
 using Norvirex.IO;
 using Installer.Core.DiscoveryHelper;
 using Installer.Core.Models;
+using Installer.Common.Models;
 
 namespace Installer.Mac.Services
 {
@@ -44,7 +45,7 @@ namespace Installer.Mac.Services
                 {
                     ModelName = deviceInfo.ModelName,
                     IpAddress = deviceInfo.IPAddress,
-                    ConnectionType = ConnectionType.LAN,
+                    ConnectionType = ConnectionType.Network,
                     SerialNumber = deviceInfo.SerialNumber
                 };
 
