@@ -203,6 +203,7 @@ namespace Printer
             if (statuses.All(s => (string)s["status"] == "0"))
             {
                 _printer.Set(values);
+                Console.WriteLine("HTTPS mib set " + string.Join(", ", values.Select(v => $"{v.Key}={(v.Value is byte[] bytes ? Convert.ToHexString(bytes) : v.Value)}")));
             }
             return HttpsReply.Text(200, "application/json", new JsonObject { ["response"] = statuses }.ToJsonString());
         }
