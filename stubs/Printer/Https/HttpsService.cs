@@ -21,12 +21,11 @@ namespace Printer
     /// under any user name. A POST with X-HTTP-Method-Override is handled as that method. The paths
     /// go to SerioApi (/serio_smp) and PhoenixApi (/phoenix); what they are sent is kept in memory.
     /// </summary>
-    public sealed class HttpsService : IDisposable
+    public sealed class HttpsService : TcpPort
     {
         public const int DefaultPort = 443;
         private const string Realm = "printer";
 
-        private readonly TcpListener _listener;
         private readonly X509Certificate2 _certificate;
         private readonly string _password;
         private readonly ConcurrentDictionary<string, bool> _nonces = new ConcurrentDictionary<string, bool>();
@@ -34,12 +33,10 @@ namespace Printer
         public SerioApi Serio { get; }
         public PhoenixApi Phoenix { get; }
 
-        public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
-
         /// <summary>
         /// port 0 takes a free port (tests).
         /// </summary>
-        public HttpsService(PrinterData data, string dataFile, int port = DefaultPort)
+        public HttpsService(PrinterData data, string dataFile, int port = DefaultPort) : base(port, "HTTPS")
         {
             var section = JsonNode.Parse(File.ReadAllText(dataFile))["https"];
             _password = (string)section["password"];
@@ -51,40 +48,17 @@ namespace Printer
             san.AddIpAddress(IPAddress.Loopback);
             request.CertificateExtensions.Add(san.Build());
             _certificate = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(1));
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
         }
 
         public void Start()
         {
-            new Thread(Accept) { IsBackground = true, Name = "HTTPS" }.Start();
-        }
-
-        public void Dispose()
-        {
-            _listener.Stop();
-        }
-
-        private void Accept()
-        {
-            try
-            {
-                while (true)
-                {
-                    var client = _listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }
-            catch (Exception ex) when (ex is SocketException || ex is InvalidOperationException || ex is ObjectDisposedException)
-            {
-                // Stopped by Dispose.
-            }
+            Run();
         }
 
         /// <summary>
         /// Serves the requests of one connection in turn.
         /// </summary>
-        private void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             using (client)
             {
