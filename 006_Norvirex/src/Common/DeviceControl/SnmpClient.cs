@@ -6,41 +6,22 @@ namespace Norvirex.Common.DeviceControl
     /// <summary>
     /// SNMP client over the connection that a subclass makes to the device (UDP for the network).
     /// </summary>
-    public abstract class BrSnmpClient : IDisposable
+    public abstract class BrSnmpClient : BrSocketClient
     {
         /// <summary>
         /// Large enough for any UDP datagram.
         /// </summary>
         private const int RECEIVE_BUFFER_SIZE = 65536;
 
-        private IBrConnection _connection;
-
         private bool _cancel;
-
-        /// <summary>
-        /// False when the subclass could not make the connection.
-        /// </summary>
-        public bool Connect(string hostName)
-        {
-            _connection = CreateConnection(hostName);
-            return _connection != null;
-        }
-
-        protected abstract IBrConnection CreateConnection(string hostName);
 
         /// <summary>
         /// Stops a request in progress; it ends as TimeOut.
         /// </summary>
-        public virtual void Cancel(bool force = false)
+        public override void Cancel(bool force = false)
         {
             _cancel = true;
-            try
-            {
-                _connection?.Shutdown(BrConnectionDirection.Both);
-            }
-            catch (Exception)
-            {
-            }
+            base.Cancel(force);
         }
 
         /// <summary>
@@ -53,17 +34,18 @@ namespace Norvirex.Common.DeviceControl
         {
             var data = request.Packet.ReadPacket();
             var buffer = new byte[RECEIVE_BUFFER_SIZE];
+            var connection = GetConnection();
             for (int attempt = 0; attempt <= retry && !_cancel; attempt++)
             {
                 try
                 {
-                    _connection.Write(data, 0, data.Length);
+                    connection.Write(data, 0, data.Length);
                     var watch = Stopwatch.StartNew();
                     long remaining;
                     while (!_cancel && (remaining = interval - watch.ElapsedMilliseconds) > 0)
                     {
-                        _connection.SetTimeout((int)remaining, BrConnectionDirection.Input);
-                        int size = _connection.Read(buffer, 0, buffer.Length);
+                        connection.SetTimeout((int)remaining, BrConnectionDirection.Input);
+                        int size = connection.Read(buffer, 0, buffer.Length);
                         if (size <= 0)
                         {
                             // The receive timed out.
@@ -85,18 +67,6 @@ namespace Norvirex.Common.DeviceControl
                 }
             }
             return new BrSnmpResult();
-        }
-
-        public void Dispose()
-        {
-            try
-            {
-                _connection?.Close();
-            }
-            catch (Exception)
-            {
-            }
-            _connection = null;
         }
     }
 }
