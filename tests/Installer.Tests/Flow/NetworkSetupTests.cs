@@ -6,6 +6,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using Installer.Mac.Services;
 using Installer.Tests.MacApp;
+using Norvirex.Common.DeviceControl;
 using Printer;
 using Xunit;
 
@@ -21,9 +22,11 @@ namespace Installer.Tests.Flow
         private const string Serial = "E00000A000001";
         private static readonly string InitOid = new OID_DeviceInitSetupCompleted().Mib.Original;
 
-        private static PrinterHost StartPrinter(int initCompleted)
+        private static readonly string PrinterJson = Path.Combine(AppContext.BaseDirectory, "printer.json");
+
+        private static PrinterHost StartPrinter(int initCompleted, string dataFile = null)
         {
-            var printer = new PrinterHost(PrinterData.Load(Path.Combine(AppContext.BaseDirectory, "printer.json")));
+            var printer = new PrinterHost(PrinterData.Load(dataFile ?? PrinterJson));
             SetInit(printer, initCompleted);
             printer.Start();
             return printer;
@@ -152,6 +155,27 @@ namespace Installer.Tests.Flow
             Assert.Contains("\"PRODUCT_SERIES_NAME\":\"Contoso PX-1000\"", consents);
             var usageLog = app.WaitForFile(Path.Combine(app.VendorWebOut, "usage-log.jsonl"), "\"event.name\":\"search_device_ended\"");
             Assert.Contains($"\"device.serial_no\":\"{Serial}\"", usageLog);
+        }
+
+        [Fact]
+        public void WhenTheDeviceOffersMibSetsThroughItsApiTheLogSwitchGoesOverHttps()
+        {
+            using var app = new AppProcess(withVendorWeb: true);
+            // Another write community: the printer takes no SNMP set from the app, only the API's.
+            var data = JsonNode.Parse(File.ReadAllText(PrinterJson));
+            data["snmp"]["writeCommunity"] = "other";
+            var dataFile = Path.Combine(app.Home, "printer.json");
+            File.WriteAllText(dataFile, data.ToJsonString());
+            using var printer = StartPrinter(initCompleted: 1, dataFile);
+            printer.Data.Set(new[] { KeyValuePair.Create(new BrOID.OID_PhoenixCapabilityStatus().Mib.Original, (object)new byte[] { 1, 1, 1, 1 }) });
+            using var https = new HttpsService(printer.Data, dataFile);
+            https.Start();
+
+            Agree(app);
+            PickModel(app);
+            ChooseFoundPrinter(app);
+            app.WaitFor("CurrentSettingValueLabel: NSTextField \"Sending\"");
+            Assert.Equal((false, true), new DeviceCommunicationService().GetBocLogStatus("127.0.0.1"));
         }
 
         [Theory]
