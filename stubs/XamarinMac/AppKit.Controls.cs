@@ -332,6 +332,7 @@ namespace AppKit
     public class NSTableView : NSControl
     {
         readonly SortedSet<nint> selection = new SortedSet<nint>();
+        readonly List<NSTableColumn> columns = new List<NSTableColumn>();
 
         public NSTableView() { }
 
@@ -349,8 +350,10 @@ namespace AppKit
 
         public virtual nint RowCount => DataSource?.GetRowCount(this) ?? 0;
 
-        /// <summary>No nib defines columns here, so there are none.</summary>
-        public virtual NSTableColumn[] TableColumns() => Array.Empty<NSTableColumn>();
+        /// <summary>The columns that the nib names (the nib loader adds them), else none.</summary>
+        public virtual NSTableColumn[] TableColumns() => columns.ToArray();
+
+        public virtual void AddColumn(NSTableColumn tableColumn) => columns.Add(tableColumn);
 
         public virtual nint SelectedRow => selection.Count == 0 ? -1 : selection.Min;
 

@@ -211,7 +211,7 @@ namespace AppKit
         public virtual void LoadView()
         {
             var root = Nib.CreateView(NibName);
-            Nib.FillOutlets(this, root);
+            Nib.FillOutlets(this, root, NibName);
             view = root;
             root.AwakeFromNib();
         }
@@ -531,7 +531,7 @@ namespace AppKit
         {
             var created = Nib.CreateWindow(WindowNibName);
             window = created;
-            Nib.FillOutlets(this, created.ContentView);
+            Nib.FillOutlets(this, created.ContentView, WindowNibName);
             created.AwakeFromNib();
         }
 

@@ -478,14 +478,23 @@ namespace Foundation
 
         NSLocale(CultureInfo culture) { this.culture = culture; }
 
-        public static NSLocale CurrentLocale
+        /// <summary>
+        /// The system's locale: the setting that the process started with (LC_ALL, else LANG, such as
+        /// "ko_KP.UTF-8"), which the app's own culture does not change; en_US when there is none.
+        /// </summary>
+        public static NSLocale CurrentLocale { get; } = new NSLocale(SystemCulture());
+
+        static CultureInfo SystemCulture()
         {
-            get
+            var setting = Environment.GetEnvironmentVariable("LC_ALL") is { Length: > 0 } all ? all : Environment.GetEnvironmentVariable("LANG") ?? string.Empty;
+            var name = setting.Split('.', '@')[0].Replace('_', '-');
+            try
             {
-                var culture = CultureInfo.CurrentCulture;
-                if (string.IsNullOrEmpty(culture.Name))
-                    culture = new CultureInfo("en-US");
-                return new NSLocale(culture);
+                return name is "" or "C" or "POSIX" ? new CultureInfo("en-US") : new CultureInfo(name);
+            }
+            catch (CultureNotFoundException)
+            {
+                return new CultureInfo("en-US");
             }
         }
 

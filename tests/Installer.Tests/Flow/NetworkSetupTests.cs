@@ -82,14 +82,16 @@ namespace Installer.Tests.Flow
         }
 
         /// <summary>
-        /// Waits for discovery to list the stand-in printer, picks it and goes on.
+        /// Waits for discovery to list the stand-in printer under the nib's column headers, picks
+        /// it and goes on; the first row's cells.
         /// </summary>
-        internal static void ChooseFoundPrinter(AppProcess app)
+        internal static string ChooseFoundPrinter(AppProcess app)
         {
-            app.WaitFor("FoundDeviceTableView: NSTableView \"[0] ");
+            var found = app.WaitFor("FoundDeviceTableView: NSTableView \"Model Name | Connection | IP Address; [0] ");
             app.Send("select FoundDeviceTableView 0");
             app.WaitFor("NextButton: NSButton \"Next\" state=off enabled=yes");
             app.Send("click NextButton");
+            return found.Split("IP Address; [0] ").Last().Split(';', '"')[0];
         }
 
         [Fact]
@@ -113,7 +115,7 @@ namespace Installer.Tests.Flow
 
             // ChooseDevice finds the stand-in; Next reads it over SNMP, sends the consents and
             // hands the driver package to open; the device isn't set up yet: InitSetup.
-            ChooseFoundPrinter(app);
+            Assert.Equal("Contoso PX-1000 | Network | 127.0.0.1", ChooseFoundPrinter(app));
             app.WaitFor("open: -W " + app.RepoPath("001_InstallerMac", "Contents", "Resources", "Installer", "ContosoDrivers.pkg"));
             app.WaitFor("TitleLabel: NSTextField \"Machine Initial Setup\"");
             app.Send("click OpenQSG");
@@ -178,15 +180,19 @@ namespace Installer.Tests.Flow
             Assert.Equal((false, true), new DeviceCommunicationService().GetBocLogStatus("127.0.0.1"));
         }
 
+        /// <summary>
+        /// The OS is made unsupported in the server's data; the region is the system locale's
+        /// (ko_KP, which the server lists), not the culture that the app sets from it (ko-KR).
+        /// </summary>
         [Theory]
-        [InlineData("unsupportedOS", "Unsupported Operating System")]
-        [InlineData("unsupportedCountries", "Unsupported Region")]
-        public void AnUnsupportedOsOrRegionAnswerShowsItsAlertWhoseCloseEndsTheApp(string member, string title)
+        [InlineData("en_US.UTF-8", "Unsupported Operating System")]
+        [InlineData("ko_KP.UTF-8", "Unsupported Region")]
+        public void AnUnsupportedOsOrRegionAnswerShowsItsAlertWhoseCloseEndsTheApp(string lang, string title)
         {
             var version = Environment.OSVersion.Version;
             var os = version.Major > 10 ? $"M{version.Major}" : $"M{version.Major}_{version.Minor}";
-            using var app = new AppProcess();
-            app.StartVendorWeb(VendorWebData(app, member, new JsonArray(os, "US")));
+            using var app = new AppProcess(lang);
+            app.StartVendorWeb(lang == "ko_KP.UTF-8" ? null : VendorWebData(app, "unsupportedOS", new JsonArray(os)));
             Agree(app);
             app.WaitFor($"MessageText: NSTextField \"{title}\"");
             app.Send("click Close");
