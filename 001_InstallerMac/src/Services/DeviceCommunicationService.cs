@@ -241,7 +241,11 @@ namespace Installer.Mac.Services
                     {
                         // WriteData may write only part of the buffer, so the loop repeats until
                         // the running total covers the whole length.
-                        int writeSize = Communications.WriteData(getPMLString, 0, getPMLString.Length);
+                        int writeSize = Communications.WriteData(getPMLString, writeSum, getPMLString.Length - writeSum);
+                        if (writeSize <= 0)
+                        {
+                            return (true, result);
+                        }
                         writeSum += writeSize;
                     } while (writeSum < getPMLString.Length);
 
@@ -636,9 +640,9 @@ namespace Installer.Mac.Services
                         }
 
                         // Despite the names, these flags are true when the set succeeded. When
-                        // turning reporting off, no BrMyPrintEnable entry exists, so the default
-                        // state makes the first flag false.
-                        var isBROError = setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.BrMyPrintEnable).state == BrSnmpResult.SnmpState.Successful;
+                        // turning reporting off, no BrMyPrintEnable entry exists, so the first
+                        // flag counts as true.
+                        var isBROError = !logStatus || setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.BrMyPrintEnable).state == BrSnmpResult.SnmpState.Successful;
                         var isBOCError = setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.Boc).state == BrSnmpResult.SnmpState.Successful;
                         var isBOCOPEError = setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.BocOpe).state == BrSnmpResult.SnmpState.Successful;
 
