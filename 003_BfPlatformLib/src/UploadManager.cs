@@ -130,9 +130,8 @@ namespace BfPlatformLib
 
 
                         string line;
-                        // Reading stops at the first empty line, so any lines after a blank line
-                        // in a file are not uploaded.
-                        while (!string.IsNullOrEmpty((line = reader.ReadLine())))
+                        // Reading continues to the end of the file, blank lines included.
+                        while ((line = reader.ReadLine()) != null)
                         {
                             // Each line is flushed through the buffer, then the buffer is cleared,
                             // so memory holds only one line at a time.
