@@ -177,7 +177,7 @@ namespace Installer.Core.ViewModels
                 bool result = false;
 
                 // The indicator is shown before the device call and closed after it; if the call
-                // throws, the catch block does not close it.
+                // throws, the catch block closes it.
                 circleIndicatorService.ShowCircleIndicator(this); 
 
                 // The device call runs off the UI thread so the indicator stays responsive.
@@ -214,6 +214,7 @@ namespace Installer.Core.ViewModels
             }
             catch (Exception ex)
             {
+                circleIndicatorService.CloseCircleIndicator(messenger);
                 // Waits synchronously for the log write so the exception is recorded before
                 // returning.
                 LogOutput.GetInstance().WriteAsync(LogOutput.Event.Exception, $"{ex}", 8, null, LogOutput.oc(ex)).Wait();
