@@ -387,7 +387,7 @@ namespace Installer.Core.ViewModels
 
             // A new token is created per run. StopDiscover cancels whichever one is current.
             discoverCancelToken = new CancellationTokenSource();
-            this.FoundDeviceList.Clear();
+            mainThreadService.InvokeOnMainThreadSynchronously(() => this.FoundDeviceList.Clear());
             var service = Mvx.IoCProvider.Resolve<IDiscoverService>();
             var isDeviceFound = false;
             // USB devices are read once up front but added to the list only after phase one ends.
