@@ -179,9 +179,9 @@ namespace Installer.Core.ViewModels
                 }
                 // The prefix may repeat and be followed by any hyphens, and the escaped rest may
                 // appear anywhere after it. For "mfc-j" the pattern is ^(MFC)+(-)*(.*\-J.*)$,
-                // matching "MFC-J995DW". Results come back upper-cased.
+                // matching "MFC-J995DW". Results keep their original case.
                 var parttern = $"^({prefix})+(-)*(.*{remainingPart}.*)$";
-                MatchedDeviceNameList = new ObservableCollection<string>(SourceDeviceList.Select(dev => dev.ToUpper()).Where(dev => Regex.IsMatch(dev, parttern)));
+                MatchedDeviceNameList = new ObservableCollection<string>(SourceDeviceList.Where(dev => Regex.IsMatch(dev.ToUpper(), parttern)));
                 return;
             }
             MatchedDeviceNameList = new ObservableCollection<string>(SourceDeviceList.Where(dev => dev.Contains(key, StringComparison.CurrentCultureIgnoreCase)));
@@ -335,10 +335,12 @@ namespace Installer.Core.ViewModels
                     // 完全一致を試す。
                     if (models.Any())
                     {
-                        targetDevice.Add(targetKey);
-                        // Add throws if a server name duplicates a local key; the outer catch then
-                        // returns what was built so far, skipping the remaining server names.
-                        deviceMap.Add(targetKey, models);
+                        // A server name that duplicates a local key is skipped, keeping the local
+                        // entry.
+                        if (deviceMap.TryAdd(targetKey, models))
+                        {
+                            targetDevice.Add(targetKey);
+                        }
                         continue;
                     }
 

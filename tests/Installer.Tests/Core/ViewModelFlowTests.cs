@@ -84,7 +84,7 @@ namespace Installer.Tests.Core
                 new DeviceInformation { ID = 3, ModelName = "Contoso PX-205", DeviceName = "PX-200 series" },
             };
             var select = app.Show<SelectDeviceViewModel>();
-            select.SourceDeviceList = new List<string> { "PX-100", "PX-200 series" };
+            select.SourceDeviceList = new List<string> { "PX-100", "PX-200 series", "HL-300 series" };
             select.DeviceMapForSearch = new Dictionary<string, List<string>>
             {
                 ["PX-100"] = new List<string> { "Contoso PX-100" },
@@ -94,6 +94,9 @@ namespace Installer.Tests.Core
             select.DeviceName = "px-2";
             Assert.Equal(new[] { "PX-200 series" }, select.MatchedDeviceNameList);
             Assert.False(select.IsEnabled);
+            // A series prefix finds the names as they are written.
+            select.DeviceName = "hl-3";
+            Assert.Equal(new[] { "HL-300 series" }, select.MatchedDeviceNameList);
             select.DeviceName = "PX-200 series";
             Assert.True(select.IsEnabled);
 

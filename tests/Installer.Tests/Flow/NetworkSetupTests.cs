@@ -160,6 +160,17 @@ namespace Installer.Tests.Flow
         }
 
         [Fact]
+        public void AServerModelThatIsAlsoBundledLeavesTheServersOtherModelsListed()
+        {
+            using var app = new AppProcess();
+            app.StartVendorWeb(VendorWebData(app, "products", new JsonArray("PX-3000", "PX-1000")));
+            Agree(app);
+            WaitForModelList(app);
+            app.Send("type InputDeviceName PX");
+            app.WaitFor("DeviceDropDownTableView: NSTableView \"[0] PX-3000; [1] PX-1000\"");
+        }
+
+        [Fact]
         public void WhenTheDeviceOffersMibSetsThroughItsApiTheLogSwitchGoesOverHttps()
         {
             using var app = new AppProcess(withVendorWeb: true);
