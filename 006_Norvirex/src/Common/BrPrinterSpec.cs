@@ -131,6 +131,7 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BH9,
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BH9 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, printerSize, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor },
@@ -160,6 +161,7 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BH11,
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BH11 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, printerSize, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
@@ -180,6 +182,7 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BHmini11,
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BHmini11 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
@@ -201,6 +204,7 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BHS13,
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BHS13 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A3, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportLandscapeMedia = new List<BrMediaSize> { BrMediaSize.ISO_A4, BrMediaSize.NA_Letter, BrMediaSize.JIS_B5, BrMediaSize.ISO_B5 },
@@ -220,6 +224,7 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType        = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType     = BrPrinterPDL.BrCommonPDL_AutoPageFlip,
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes    = new HashSet<BrPrinterPDL> { BrPrinterPDL.BrCommonPDL_AutoPageFlip },
 				SupportMedia       = labelPrintSupport ? CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize>(){ BrMediaSize.ISO_A6, BrMediaSize.Label}) : CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor  = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
@@ -239,6 +244,7 @@ namespace Norvirex.Common
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.BrCommonPDL_AutoPageFlip,
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.BrCommonPDL_AutoPageFlip },
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportMedia = A3PrintSupport? CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A3, new List<BrMediaSize> { BrMediaSize.ISO_A6 }):
 					CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportLandscapeMedia = new List<BrMediaSize> { BrMediaSize.ISO_A4, BrMediaSize.NA_Letter, BrMediaSize.JIS_B5, BrMediaSize.ISO_B5, BrMediaSize.NA_Executive },
@@ -266,7 +272,7 @@ namespace Norvirex.Common
 				PrinterType = BrPrinterModelType.PRINT_LASER,
 				DefaultPDLType = BrPrinterPDL.PostScript,
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.PostScript },
-				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize> { }),
+				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_LASER, BrMediaSize.ISO_A4, new List<BrMediaSize> { }),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
 				SupportPrintDuplex = true,
 				BRJPCSpec = null,
@@ -286,6 +292,7 @@ namespace Norvirex.Common
 				DefaultPDLType = BrPrinterPDL.BrCommonPDL_AutoPageFlip,
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.BrCommonPDL_AutoPageFlip },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(modelType, printerSize, null),
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(modelType),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
 				SupportPrintDuplex = true,
 				SupportBrGenericAutoRotate = false,

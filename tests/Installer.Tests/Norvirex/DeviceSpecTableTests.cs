@@ -18,12 +18,15 @@ namespace Installer.Tests.Norvirex
             Assert.Equal(BrPrinterPDL.Jpeg_BH11, spec.PrinterSpec.DefaultPDLType);
             Assert.Equal(BrMediaSize.ISO_A3, spec.PrinterSpec.SupportMedia[0]);
             Assert.Equal(BrMediaSize.ISO_A6, spec.PrinterSpec.SupportMedia[spec.PrinterSpec.SupportMedia.Count - 1]);
+            Assert.Equal(BrPrintOutputFaceDirection.FaceUp, spec.PrinterSpec.SupportPrintOutputFaceDirection);
             // The table passes duplex before ADF; the scanner gets them the right way round.
             Assert.False(spec.ScannerSpec.ScanDuplexSupport);
             Assert.True(spec.ScannerSpec.ADFSupport);
             Assert.Equal(4318, spec.ScannerSpec.MaxFBArea.Height);
             Assert.Equal(2400, spec.ScannerSpec.OpticalResolution.Xdpi);
             Assert.Null(BrDeviceSpec.StoredDeviceInfo("MFC-9560CDW").PrinterSpec);
+            // A laser model gets the laser media list.
+            Assert.Contains(BrMediaSize.ISO_B6, BrDeviceSpec.StoredDeviceInfo("MFC-9420CN").PrinterSpec.SupportMedia);
         }
 
         [Fact]
