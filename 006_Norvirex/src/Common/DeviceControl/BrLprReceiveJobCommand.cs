@@ -336,11 +336,12 @@ namespace Norvirex.Common.DeviceControl
                 buffer[0] = 0;
                 connection.Write(buffer, 0, 1);
 
-                // The acknowledgement is waited for only when all data was sent. Its result is not
-                // used, and the method reports Success in every case.
-                if (send >= dataSize)
+                // The acknowledgement is waited for only when all data was sent. A short stream or
+                // a missing acknowledgement is reported as a failure.
+                BrPrintState state = (send >= dataSize) ? checkSendSuccess(connection) : BrPrintState.ErrorPrintCreatePDLFailure;
+                if (state != BrPrintState.Success)
                 {
-                    checkSendSuccess(connection);
+                    return state;
                 }
 
                 mCallback?.OnUpdateProcessProgress(100);
@@ -510,15 +511,15 @@ namespace Norvirex.Common.DeviceControl
                 }
                 catch (Exception)
                 {
+                    return BrPrintState.ErrorPrintCreatePDLFailure;
                 }
 
                 // With more than one job block, output is shut down and the printer's
-                // acknowledgement is awaited. The result of the wait is not used.
+                // acknowledgement is the result.
                 if (jobBlockCount > 1)
                 {
                     connection.Shutdown(BrConnectionDirection.Output);
-                    checkSendSuccess(connection);
-
+                    return checkSendSuccess(connection);
                 }
 
                 return BrPrintState.Success;
