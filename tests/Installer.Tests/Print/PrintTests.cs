@@ -75,13 +75,18 @@ namespace Installer.Tests.Print
         private class Data : IBrReadStream
         {
             private readonly MemoryStream _data;
+            private readonly int _length;
 
-            public Data(byte[] data)
+            /// <summary>
+            /// A length above the data's makes a stream that ends early.
+            /// </summary>
+            public Data(byte[] data, int length = -1)
             {
                 _data = new MemoryStream(data);
+                _length = length < 0 ? data.Length : length;
             }
 
-            public int GetLength() => (int)_data.Length;
+            public int GetLength() => _length;
 
             public int Read(byte[] buffer, int offset, int length) => _data.Read(buffer, offset, length);
 
@@ -128,9 +133,9 @@ namespace Installer.Tests.Print
             }
         }
 
-        private BrPrintState PrintOverLpr(BrLprClient.LprContext context)
+        private BrPrintState PrintOverLpr(BrLprClient.LprContext context, Data data = null)
         {
-            using (var client = new LoopbackLprClient(_lpd.Port, new BrLprReceiveJobCommand(context, new Data(_file), new Callback())))
+            using (var client = new LoopbackLprClient(_lpd.Port, new BrLprReceiveJobCommand(context, data ?? new Data(_file), new Callback())))
             {
                 Assert.True(client.Connect("127.0.0.1"));
                 return client.Send();
@@ -157,6 +162,17 @@ namespace Installer.Tests.Print
 
             Assert.Equal(BrPrintState.ErrorPrintNoResponse, PrintOverLpr(new BrLprClient.LprContext { HostName = "mac", User = "user", Document = "page.prn" }));
             Assert.Empty(_lpd.Jobs);
+        }
+
+        [Fact]
+        public void AStreamThatEndsBeforeItsLengthIsNoSuccess()
+        {
+            using (var client = new LoopbackPort9100Client(_raw.Port))
+            {
+                Assert.True(client.Connect("127.0.0.1"));
+                Assert.Equal(BrPrintState.ErrorPrintCancelJob, client.Send(new Data(_file, _file.Length + 1), new Callback()));
+            }
+            Assert.Equal(BrPrintState.ErrorPrintCreatePDLFailure, PrintOverLpr(new BrLprClient.LprContext { HostName = "mac", User = "user", Document = "page.prn" }, new Data(_file, _file.Length + 1)));
         }
 
         [Fact]

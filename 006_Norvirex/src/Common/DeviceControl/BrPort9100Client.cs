@@ -115,9 +115,12 @@ namespace Norvirex.Common.DeviceControl
 					}
 					callback.OnNotifyProcessAlive();
 
-					// A zero or negative read is not checked here. If the stream ends early,
-					// totalSend stops growing and the loop does not end by itself.
+					// A zero or negative read ends the loop, leaving totalSend short of totalSize.
 					int size = data.Read(buffer, 0, dataSize);
+					if (size <= 0)
+					{
+						break;
+					}
 					int offset = 0;
 					do
 					{
