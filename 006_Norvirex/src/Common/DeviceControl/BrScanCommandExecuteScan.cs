@@ -888,7 +888,7 @@ namespace Norvirex.Common.DeviceControl
                 {
                     get
                     {
-                        if (fullWhiteBytes == null)
+                        if (fullWhiteBytes == null || fullWhiteBytes.Length != Stride)
                         {
                             fullWhiteBytes = new byte[Stride];
 
