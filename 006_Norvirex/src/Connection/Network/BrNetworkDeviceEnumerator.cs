@@ -425,6 +425,8 @@ namespace Norvirex.Connection.Network
 			try
 			{
 				//Continuous communication in a communication session is performed, and BrOID is acquired based on the plurality of MIBs.
+				// The query objects are shared fields, so only one device is queried at a time.
+				lock (_oidQueryLockObj)
 				using (var client = CreateSnmpClient())
 				{
 					// If the unicast connection fails, the device is silently not reported.
@@ -966,6 +968,11 @@ namespace Norvirex.Connection.Network
 		///To lock the resource.
 		/// </summary>
 		private object _lockObj = new object();
+
+		/// <summary>
+		/// To lock the shared MIB query objects while a device is queried.
+		/// </summary>
+		private readonly object _oidQueryLockObj = new object();
 
 		private System.Collections.Generic.List<string> _discoveredAddresses;
 
