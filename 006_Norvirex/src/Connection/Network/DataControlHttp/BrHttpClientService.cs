@@ -42,6 +42,7 @@ namespace Norvirex.Connection.Network.DataControlHttp
         #endregion
 
         private static HttpClient _httpClient;
+        private static object _clientConfig;
 
         public HttpClient getHttpClient(Uri uri, BrHttpRequestFactory.RequestInitializeContext context)
         {
@@ -50,11 +51,11 @@ namespace Norvirex.Connection.Network.DataControlHttp
 
         private HttpClient CreateClient(Uri uri, BrHttpRequestFactory.RequestInitializeContext context)
         {
-            if (_httpClient == null)
+            if (_httpClient == null || !ReferenceEquals(_clientConfig, context.Config))
             {
                 lock (_lock)
                 {
-                    if (_httpClient == null)
+                    if (_httpClient == null || !ReferenceEquals(_clientConfig, context.Config))
                     {
                         HttpClientHandler client = new HttpClientHandler()
                         {
@@ -80,6 +81,7 @@ namespace Norvirex.Connection.Network.DataControlHttp
                         }
                         _httpClient = new HttpClient(client);
                         _httpClient.BaseAddress = uri;
+                        _clientConfig = context.Config;
                     }
                 }
             }
