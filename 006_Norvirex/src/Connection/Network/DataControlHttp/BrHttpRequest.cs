@@ -1,4 +1,5 @@
 using System.Net;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using System;
 using System.Net.Http;
@@ -43,6 +44,10 @@ namespace Norvirex.Connection.Network.DataControlHttp
             {
                 try
                 {
+                    if (i > 0)
+                    {
+                        mHttpRequestMessage = CopyRequestMessage(mHttpRequestMessage);
+                    }
                     HttpClient client = BrHttpClientService.Instance.getHttpClient(mHttpRequestMessage.RequestUri, mContext);
 
                     if (mRequestContent != null)
@@ -60,6 +65,10 @@ namespace Norvirex.Connection.Network.DataControlHttp
                     }
 
                     return new BrHttpResponse(response);
+                }
+                catch (TaskCanceledException ex) when (ex.InnerException is TimeoutException)
+                {
+                    continue;
                 }
                 catch (WebException ex)
                 {
@@ -91,6 +100,25 @@ namespace Norvirex.Connection.Network.DataControlHttp
             }
             // Reached only when every attempt timed out, so callers must handle a null response.
             return null;
+        }
+
+        private static HttpRequestMessage CopyRequestMessage(HttpRequestMessage source)
+        {
+            HttpRequestMessage copy = new HttpRequestMessage(source.Method, source.RequestUri)
+            {
+                Version = source.Version,
+                VersionPolicy = source.VersionPolicy,
+                Content = source.Content
+            };
+            foreach (KeyValuePair<string, IEnumerable<string>> header in source.Headers)
+            {
+                copy.Headers.TryAddWithoutValidation(header.Key, header.Value);
+            }
+            foreach (KeyValuePair<string, object> option in source.Options)
+            {
+                ((IDictionary<string, object>)copy.Options)[option.Key] = option.Value;
+            }
+            return copy;
         }
 
         public virtual void CancelRequest()
