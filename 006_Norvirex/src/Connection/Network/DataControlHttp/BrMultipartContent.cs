@@ -195,6 +195,7 @@ namespace Norvirex.Connection.Network.DataControlHttp
 
                 List<List<String>> parts = new List<List<String>>();
                 List<String> currentList = null;
+                bool inBody = false;
                 for (int i = 0; i < lines.Length; i++)
                 {
                     string line = lines[i];
@@ -210,6 +211,7 @@ namespace Norvirex.Connection.Network.DataControlHttp
                         }
                         currentList = new List<string>();
                         currentList.Add(line);
+                        inBody = false;
                         continue;
                     }
                     // The closing boundary ends parsing; any lines after it are ignored.
@@ -218,16 +220,25 @@ namespace Norvirex.Connection.Network.DataControlHttp
                         parts.Add(currentList);
                         break;
                     }
+                    // Lines before the first boundary are a preamble and are ignored.
+                    if (currentList == null)
+                    {
+                        continue;
+                    }
                     // A line starting with a space or tab continues the previous line, with one
                     // space between; "A: b" followed by "\tc" gives "A: b c". This applies to
-                    // every line of a part, body lines included.
-                    if (line.StartsWith(" ") || line.StartsWith("\t"))
+                    // header lines only; body lines are kept as they are.
+                    if (!inBody && (line.StartsWith(" ") || line.StartsWith("\t")))
                     {
                         string newLine = currentList.Last() + " " + line.Substring(1);
                         currentList[currentList.Count - 1] = newLine;
                     }
                     else
                     {
+                        if (line.Length == 0)
+                        {
+                            inBody = true;
+                        }
                         currentList.Add(line);
                     }
                 }
