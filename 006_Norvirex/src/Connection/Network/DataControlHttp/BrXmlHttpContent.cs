@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Net.Http;
 using System.Xml.Serialization;
@@ -7,6 +9,8 @@ namespace Norvirex.Connection.Network.DataControlHttp
 {
     public class BrXmlHttpContent : ByteArrayContent
     {
+        private static readonly ConcurrentDictionary<Tuple<Type, string>, XmlSerializer> Serializers =
+            new ConcurrentDictionary<Tuple<Type, string>, XmlSerializer>();
         private BrXmlHttpContent(byte[] content) : base(content)
         {
         }
@@ -14,7 +18,8 @@ namespace Norvirex.Connection.Network.DataControlHttp
         public static BrXmlHttpContent Create<T>(XmlSerializerNamespaces ns, string localName, T root)
             where T : BrXmlRootElement
         {
-            XmlSerializer serializer = new XmlSerializer(typeof(T), new XmlRootAttribute(localName));
+            XmlSerializer serializer = Serializers.GetOrAdd(Tuple.Create(typeof(T), localName),
+                k => new XmlSerializer(k.Item1, new XmlRootAttribute(k.Item2)));
       
             using (var ms = new MemoryStream())
             {
