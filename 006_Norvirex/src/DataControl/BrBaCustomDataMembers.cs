@@ -16,7 +16,7 @@ namespace Norvirex.DataControl
             // Two members with the same contact-id string are equal; if this member has no id,
             // comparison falls back to the base index check.
             if(o != null && o is BrBaMember && this.baContactId != null) {
-                return ((BrBaMember)o).baContactId.Equals( this.baContactId );
+                return this.baContactId.Equals( ((BrBaMember)o).baContactId );
             }
             return base.Equals(o);
         }
