@@ -46,7 +46,7 @@ namespace Norvirex.DataControl{
 
         public static string QUALITYTYPE_STD = "standard";
         public static string QUALITYTYPE_FINE = "fine";
-        public static string QUALITYTYPE_SUPER_FINE = "base-fine";
+        public static string QUALITYTYPE_SUPER_FINE = "super-fine";
         public static string QUALITYTYPE_PHOTO = "photo";
         public static string QUALITYUNIT_DPI = "dpi";
         public static string QUALITYTYPE_DPI_100 = "100";
