@@ -224,6 +224,7 @@ namespace Norvirex.DataControl
         public override BrJsonObject toJsonObject()
         {
             BrJsonObject jsonObject = base.toJsonObject();
+            if (jsonObject == null) { jsonObject = new BrJsonObject(); }
             BrPhoneBookType type = getPhoneBookType();
             jsonObject.put(jsonKey(typeof(BrPhoneBookType)), type == BrPhoneBookType.UNKNOWN ?  null : type.ToString());
             jsonObject.put(jsonKey("Type"), getType());
