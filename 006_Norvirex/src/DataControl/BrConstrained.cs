@@ -328,8 +328,9 @@ namespace Norvirex.DataControl
 			// UNKNOWN turns off the type check and returns the text as is, which may be null.
 			if(type != BrPsfValueType.UNKNOWN)
 			{
-				// Compares the enum's ToString name, not its table string, ignoring case.
-				if(xsiType==null || !xsiType.Equals(type.ToString(),StringComparison.OrdinalIgnoreCase))
+				// Compares against the type's table string, ignoring case.
+				string typeString;
+				if(xsiType==null || !BrEnumDictionaries.PsfValueTypeTable.TryGetValue(type, out typeString) || !xsiType.Equals(typeString,StringComparison.OrdinalIgnoreCase))
 				{
 					return defaultValue;
 				}
