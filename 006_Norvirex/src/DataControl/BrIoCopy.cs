@@ -447,10 +447,9 @@ namespace Norvirex.DataControl
             if (this.duplexScanEnable == null) {
                 return BrDocumentDuplex.UNKNOWN;
             }
-            // A true flag is reported as TwoSidedShortEdge even though only TwoSidedLongEdge sets
-            // it, so setting and reading back does not give the same value.
+            // A true flag is reported as TwoSidedLongEdge, the only value that sets it.
             return bool.Parse(this.duplexScanEnable.ToLower()) ?
-                BrDocumentDuplex.TwoSidedShortEdge : BrDocumentDuplex.OneSided;
+                BrDocumentDuplex.TwoSidedLongEdge : BrDocumentDuplex.OneSided;
         }
             
         /// <summary>
