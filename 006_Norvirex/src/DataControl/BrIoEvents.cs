@@ -412,7 +412,7 @@ namespace Norvirex.DataControl
         public override BrJsonObject toJsonObject()
         {
             BrJsonObject json = base.toJsonObject();
-            json.put("Status", getBrStatus().ToString());
+            json.put("Status", getBrStatus() != null ? getBrStatus().toJsonObject() : null);
             json.put("status", getStatus().ToString());
             json.put("reason", BrUtility.numOrNull(getReason(), -1));
             json.put("UserOptionIndex", getUserOptionIndex() != null ? getUserOptionIndex().toJsonObject() : null);
@@ -584,7 +584,7 @@ namespace Norvirex.DataControl
     /// </summary>
     public class BrStatuses : IBrJsonArray
     {
-        [XmlAttribute("Status")]
+        [XmlElement("Status")]
         public List<BrStatuses.BrStatus> statusList { get; set; }
 
         public List<BrStatuses.BrStatus> getStatusList()
