@@ -189,7 +189,10 @@ namespace Norvirex.DataControl {
             try {
                 ArrayList capabilities = new ArrayList();
                 // The maps and scratch lists are replaced on every call. The preview key strings
-                // are not reset here.
+                // are reset here as well.
+                this.previewTypeValue = string.Empty;
+                this.previewValidationGroupValue = string.Empty;
+                this.previewCombinationValue = string.Empty;
                 this.typeDictionary = new Dictionary<string, List<Dictionary<string, string>>>();
                 this.validationGroupDictionary = new Dictionary<List<string>, string>();
                 this.combinationDictionary = new Dictionary<string, List<string>>();
@@ -234,7 +237,7 @@ namespace Norvirex.DataControl {
         /// With loop set, each attribute of the node first stores the pending list under the
         /// current key (when there is one) and then becomes the new key, so only the last
         /// attribute's value stays as the key. Without loop, the pending list is stored under the
-        /// current key as it is.
+        /// current key and the key is then cleared.
         /// </summary>
         public void addTypeDictionary(XmlNode xmlNode, ref string previewValue, List<Dictionary<string, string>> tempNodeList, bool loop) {
             if (loop) {
@@ -255,6 +258,7 @@ namespace Norvirex.DataControl {
                 this.typeDictionary.Add(previewValue, tempNodeList);
                 this.typeDictionary = BrDeepCopyUtil.DeepCloneForDataControl<Dictionary<string, List<Dictionary<string, string>>>>(this.typeDictionary);
                 tempNodeList.Clear();
+                previewValue = string.Empty;
             }
         }
 
