@@ -33,8 +33,8 @@ namespace Norvirex.DataControl
 
         public override int GetHashCode()
         {
-            // Includes the reference-based base hash, so equal items may still hash differently.
-            return base.GetHashCode() ^ name.GetHashCode() ^ alternate.GetHashCode() ^ constrained.GetHashCode();
+            // Built from the same fields that Equals compares.
+            return name.GetHashCode() ^ alternate.GetHashCode() ^ constrained.GetHashCode();
         }
 
         public T getName()
