@@ -34,7 +34,7 @@ namespace Norvirex.Environment
                 // truncates to whole MB: 4961 x 7016 x 3 = 104,419,128 bytes, which gives 99.
                 double imageMB = (((long)width) * height * bytesPerPixel) / (SIZE_1MB);
                 // Strictly greater, so memory exactly equal to the requirement is refused.
-                if (availableMB > (imageMB + reservedMemoryBytes))
+                if (availableMB > (imageMB + ((double)reservedMemoryBytes / SIZE_1MB)))
                 {
                     return true;
                 }
