@@ -371,12 +371,11 @@ namespace Norvirex.IO
             }
 
             /// <summary>
-            /// Uses the class defaults rather than readRetryCount, so SetTimeout has no effect on
-            /// reads here.
+            /// Uses readRetryCount, so SetTimeout applies to reads here.
             /// </summary>
             public int Read(byte[] buffer, int byteOffset, int byteCount)
             {
-                return service.ReadData(buffer, byteOffset, byteCount, READ_RETRY_COUNT , READ_RETRY_INTERVAL);
+                return service.ReadData(buffer, byteOffset, byteCount, readRetryCount, readRetryInterval);
             }
 
             public void Close()
@@ -423,12 +422,11 @@ namespace Norvirex.IO
             }
 
             /// <summary>
-            /// Uses the class defaults rather than readRetryCount, so SetTimeout has no effect on
-            /// reads here.
+            /// Uses readRetryCount, so SetTimeout applies to reads here.
             /// </summary>
             public int Read(byte[] buffer, int byteOffset, int byteCount)
             {
-                return service.ReadData(buffer, byteOffset, byteCount, READ_RETRY_COUNT, READ_RETRY_INTERVAL);
+                return service.ReadData(buffer, byteOffset, byteCount, readRetryCount, readRetryInterval);
             }
 
             public void Close()
