@@ -171,7 +171,7 @@ namespace Norvirex.IO
                 if (_direction != SocketDirection.Receive || CurrentReceivedFile == null)
                 {
                     _direction = SocketDirection.Receive;
-                    CurrentReceivedFile = SaveDirectory.CreateNewFile(String.Format("Receive_{0}.cache", Count));
+                    CurrentReceivedFile = SaveDirectory.CreateNewFile(String.Format("Receive_{0}.basedata", Count));
                 }
 
                 using (var savedStream = CurrentReceivedFile.Open(BrFileMode.Open))
