@@ -153,14 +153,15 @@ namespace Norvirex.Imaging
                 // GetCIImage may return null when the subclass holds only a CGImage; a CIImage is
                 // then built from the CGImage.
                 var ciImage = afterImage.GetCIImage();
+                var isCIImageCreated = ciImage == null;
                 if (ciImage == null)
                 {
                     ciImage = new CIImage(afterImage.GetCGImage());
                 }
 
-                // This using disposes the input CIImage once the filter output has been taken; the
-                // variable is reassigned to the output inside the block.
-                using (ciImage)
+                // This using disposes the input CIImage once the filter output has been taken, when
+                // it was created here; the variable is reassigned to the output inside the block.
+                using (isCIImageCreated ? ciImage : null)
                 {
                     var colorMat = new CIColorMatrix();
                     colorMat.RVector = new CIVector(
@@ -482,9 +483,9 @@ namespace Norvirex.Imaging
                         case BrPixels.BrColorFormat.Gray8:
                         case BrPixels.BrColorFormat.Gray8withPadding:
                             // Gray8withPadding allocates rows rounded up to a multiple of 4 bytes,
-                            // but rows are still written and reported at a pitch of rawWidth.
+                            // and rows are written and reported at that padded pitch.
                             var gPtr = new Byte[(dstFormat == BrPixels.BrColorFormat.Gray8withPadding) ? this.GetStride(rawWidth, dstFormat) * rawHeight : rawWidth * rawHeight];
-                            var p2Pitch = rawWidth;
+                            var p2Pitch = (dstFormat == BrPixels.BrColorFormat.Gray8withPadding) ? this.GetStride(rawWidth, dstFormat) : rawWidth;
 
                             //グレースケール化
                             //白抜けはいれていない
@@ -970,12 +971,11 @@ namespace Norvirex.Imaging
                 case CGBitmapFlags.ByteOrder32Little:
                     isLittleEndian = true;
                     break;
+                // Default byte order is big-endian, so it shares the 32-bit big memory order.
                 case CGBitmapFlags.ByteOrder32Big:
+                case CGBitmapFlags.ByteOrderDefault:
                     isLittleEndian = false;
                     break;
-                // Default byte order is rejected because memory order cannot be decided without an
-                // explicit 32-bit order.
-                case CGBitmapFlags.ByteOrderDefault:
                 default:
                     throw new BadImageFormatException(
                         string.Format("unexpected ByteOrder and BitsPerPixel. ByteOrder: {0}, BitsPerPixel: {1}",
