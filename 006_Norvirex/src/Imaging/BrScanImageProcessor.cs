@@ -131,12 +131,12 @@ namespace Norvirex.Imaging
         }
 
         /// <summary>
-        /// Returns the next queued page, or null if the queue is still empty after waking, after
-        /// Cancel, or after Terminate.
+        /// Returns the next queued page, or null after Cancel, or after Terminate once the queue
+        /// is empty.
         /// </summary>
         private BrScanImage GetScanImage()
         {
-            if (_images.Count < 1 && _inProcessing && !_canceled) {
+            while (_images.Count < 1 && _inProcessing && !_canceled) {
                 // Waits outside the lock so AddImage can take it and signal.
                 _event.WaitOne();
                 _event.Reset();
@@ -196,6 +196,9 @@ namespace Norvirex.Imaging
             }
             catch (Exception ex) {
                 string p = ex.Message;
+            }
+            finally {
+                lock (_lockObj) _inProcessing = false;
             }
 
         }
@@ -268,13 +271,10 @@ namespace Norvirex.Imaging
 			string fileprefix = "Scan"+date+"_" + String.Format(@"{0}", pageIndex);
 			int sameCount = pageIndex;
 			string checkstr = fileprefix;
-			foreach (var scanfile in _storageFolder.GetFiles()) {
-				if ((checkstr + ".jpg").Equals(scanfile.GetFileName())) {
-					sameCount++;
-					checkstr = fileprefix + "_" + String.Format(@"{0}", sameCount);
-				} else {
-					break;
-				}
+			var existingNames = _storageFolder.GetFiles().Select(scanfile => scanfile.GetFileName()).ToList();
+			while (existingNames.Contains(checkstr + ".jpg")) {
+				sameCount++;
+				checkstr = fileprefix + "_" + String.Format(@"{0}", sameCount);
 			}
             return _storageFolder.CreateNewFile(checkstr + ".jpg");
         }
