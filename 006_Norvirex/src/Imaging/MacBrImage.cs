@@ -122,6 +122,7 @@ namespace Norvirex.Imaging
             using (var outStream = file.Open(BrFileMode.OpenOrCreate))
             {
                 nsDataStream.CopyTo(outStream);
+                outStream.SetLength(outStream.Position);
             }
         }
 
