@@ -639,12 +639,11 @@ namespace Installer.Mac.Services
                             setResults.Add((queryObject, beforeClient.RequestSet(request, RetryInterval, RetryCount).State));
                         }
 
-                        // Despite the names, these flags are true when the set succeeded. When
-                        // turning reporting off, no BrMyPrintEnable entry exists, so the first
-                        // flag counts as true.
-                        var isBROError = !logStatus || setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.BrMyPrintEnable).state == BrSnmpResult.SnmpState.Successful;
-                        var isBOCError = setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.Boc).state == BrSnmpResult.SnmpState.Successful;
-                        var isBOCOPEError = setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.BocOpe).state == BrSnmpResult.SnmpState.Successful;
+                        // These flags are true when the set succeeded. When turning reporting
+                        // off, no BrMyPrintEnable entry exists, so the first flag counts as true.
+                        var isBROSet = !logStatus || setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.BrMyPrintEnable).state == BrSnmpResult.SnmpState.Successful;
+                        var isBOCSet = setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.Boc).state == BrSnmpResult.SnmpState.Successful;
+                        var isBOCOPESet = setResults.FirstOrDefault(x => x.queryObject.OidType == BrOID.PredefinedOidType.BocOpe).state == BrSnmpResult.SnmpState.Successful;
 
                         // It is an error only if every set failed without timing out. Any timeout
                         // or success counts as a reply.
@@ -654,7 +653,7 @@ namespace Installer.Mac.Services
                         }
                         else
                         {
-                            return (false, isBROError && (isBOCError || isBOCOPEError));
+                            return (false, isBROSet && (isBOCSet || isBOCOPESet));
                         }
                     }
                 }
