@@ -19,7 +19,17 @@ namespace Norvirex.Common
 		/// This is used to define control behavior or IP address setting method.
 		/// </summary>
 		[DataMember]
-		public BrPrinterModelType PrinterType { get; set; }
+		public BrPrinterModelType PrinterType {
+			get { return printerType; }
+			// The face direction's default follows the type, which the factories' initializers set
+			// after the constructor has run.
+			set {
+				printerType = value;
+				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(value);
+			}
+		}
+
+		private BrPrinterModelType printerType;
 		
 		/// <summary>
 		/// The implemented default PDL FOR PRINTER.
@@ -131,7 +141,6 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BH9,
-				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BH9 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, printerSize, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor },
@@ -161,7 +170,6 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BH11,
-				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BH11 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, printerSize, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
@@ -182,7 +190,6 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BHmini11,
-				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BHmini11 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
@@ -204,7 +211,6 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.Jpeg_BHS13,
-				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.Jpeg_BHS13 },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A3, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportLandscapeMedia = new List<BrMediaSize> { BrMediaSize.ISO_A4, BrMediaSize.NA_Letter, BrMediaSize.JIS_B5, BrMediaSize.ISO_B5 },
@@ -224,7 +230,6 @@ namespace Norvirex.Common
 			var printerSpec = new BrPrinterSpec {
 				PrinterType        = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType     = BrPrinterPDL.BrCommonPDL_AutoPageFlip,
-				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportPDLTypes    = new HashSet<BrPrinterPDL> { BrPrinterPDL.BrCommonPDL_AutoPageFlip },
 				SupportMedia       = labelPrintSupport ? CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize>(){ BrMediaSize.ISO_A6, BrMediaSize.Label}) : CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportPrintColor  = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
@@ -244,7 +249,6 @@ namespace Norvirex.Common
 				PrinterType = BrPrinterModelType.PRINT_INKJET,
 				DefaultPDLType = BrPrinterPDL.BrCommonPDL_AutoPageFlip,
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.BrCommonPDL_AutoPageFlip },
-				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(BrPrinterModelType.PRINT_INKJET),
 				SupportMedia = A3PrintSupport? CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A3, new List<BrMediaSize> { BrMediaSize.ISO_A6 }):
 					CreatetMediaSizeListFromPrinterSize(BrPrinterModelType.PRINT_INKJET, BrMediaSize.ISO_A4, new List<BrMediaSize> { BrMediaSize.ISO_A6 }),
 				SupportLandscapeMedia = new List<BrMediaSize> { BrMediaSize.ISO_A4, BrMediaSize.NA_Letter, BrMediaSize.JIS_B5, BrMediaSize.ISO_B5, BrMediaSize.NA_Executive },
@@ -292,7 +296,6 @@ namespace Norvirex.Common
 				DefaultPDLType = BrPrinterPDL.BrCommonPDL_AutoPageFlip,
 				SupportPDLTypes = new HashSet<BrPrinterPDL> { BrPrinterPDL.BrCommonPDL_AutoPageFlip },
 				SupportMedia = CreatetMediaSizeListFromPrinterSize(modelType, printerSize, null),
-				SupportPrintOutputFaceDirection = GetDefaultPrintOutputFaceDirection(modelType),
 				SupportPrintColor = new List<BrColorProcessing> { BrColorProcessing.FullColor, BrColorProcessing.BlackAndWhite },
 				SupportPrintDuplex = true,
 				SupportBrGenericAutoRotate = false,
