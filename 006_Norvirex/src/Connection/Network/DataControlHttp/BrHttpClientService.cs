@@ -42,7 +42,7 @@ namespace Norvirex.Connection.Network.DataControlHttp
         #endregion
 
         private static HttpClient _httpClient;
-        private static object _clientConfig;
+        private static IBrSerioControlConfig _clientConfig;
 
         public HttpClient getHttpClient(Uri uri, BrHttpRequestFactory.RequestInitializeContext context)
         {
