@@ -48,6 +48,10 @@ namespace Printer
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // Stopped before the first accept.
+            }
         }
 
         public void Dispose()
