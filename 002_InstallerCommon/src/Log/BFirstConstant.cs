@@ -39,10 +39,6 @@ namespace Installer.Common.Log
         public static readonly string SelectedDeviceName = "select.device.name";
         public static readonly string SearchType = "search.type";
         public static readonly string SearchedFirstTime = "search.first_time";
-        /// <summary>
-        /// Not used by LogDeviceSearchResult, which sends the searched name under
-        /// SelectedDeviceName.
-        /// </summary>
         public static readonly string SearchedDeviceName = "search.device.name";
         public static readonly string SearchedDeviceCount = "search.device.count";
         public static readonly string WifiSetupType = "wifisetup.type";

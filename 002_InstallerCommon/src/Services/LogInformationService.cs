@@ -148,7 +148,7 @@ namespace Installer.Common.Services
                 {
                     { BFirstConstant.EventName, eventName},
                     { BFirstConstant.SearchType, type.ToString().ToLowerInvariant()},
-                    { BFirstConstant.SelectedDeviceName, searchedDeviceName},
+                    { BFirstConstant.SearchedDeviceName, searchedDeviceName},
                     { BFirstConstant.SearchedFirstTime, firstDeviceFoundSeconds.ToString()},
                     { BFirstConstant.SearchedDeviceCount, searchedDeviceCount},
                     { BFirstConstant.SerialNumber, serialNumber },

@@ -63,8 +63,7 @@ namespace Installer.Core.ViewModels
             Action raise =
                 () =>
                 {
-                    // Handlers receive this procedure object as sender, not the command passed in.
-                    handler?.Invoke(this, changedArgs);
+                    handler?.Invoke(sender, changedArgs);
                 };
 
             if (ShouldAlwaysRaiseInpcOnUserInterfaceThread())
@@ -130,7 +129,7 @@ namespace Installer.Core.ViewModels
                 return !changingArgs.Cancel;
 
             if (handler != null)
-                handler(this, changingArgs);
+                handler(sender, changingArgs);
 
             // Returns true unless a handler or interceptor set Cancel, meaning the change may go
             // ahead.

@@ -37,17 +37,12 @@ namespace Norvirex.DataControl
             { BrPsfFeatureName.FileType, "bdi:FileType" }
         };
 
-        /// <summary>
-        /// Unconditional and Optional map to the same string, so a reverse lookup of
-        /// "psk:Unconditional" can match either member. Which one comes back depends on the order
-        /// in which the search walks the entries.
-        /// </summary>
         public static Dictionary<BrPsfMandatory, string> PsfMandatoryTable = new Dictionary<BrPsfMandatory, string>
         {
             { BrPsfMandatory.UNKNOWN, "" },
             { BrPsfMandatory.Conditional, "psk:Conditional" },
             { BrPsfMandatory.Unconditional, "psk:Unconditional" },
-            { BrPsfMandatory.Optional, "psk:Unconditional" }
+            { BrPsfMandatory.Optional, "psk:Optional" }
         };
 
         public static Dictionary<BrPsfParameterDefName, string> PsfParameterDefNameTable = new Dictionary<BrPsfParameterDefName, string>

@@ -243,8 +243,8 @@ namespace Norvirex.DataControl {
             if (loop) {
                 foreach (XmlAttribute attr in xmlNode.Attributes) {
                     if (previewValue != string.Empty) {
-                        // Dictionary.Add throws on a duplicate key; getChildNodes catches that,
-                        // which ends the rest of that sibling list.
+                        // Dictionary.Add throws on a duplicate key; getChildNodes passes that on,
+                        // and getDeviceCapabilities reports it as a wrong response format.
                         this.typeDictionary.Add(previewValue, tempNodeList);
                         // The whole dictionary is deep-cloned before tempNodeList is cleared.
                         // Without the clone, the stored value would be the same list object and
@@ -373,6 +373,7 @@ namespace Norvirex.DataControl {
                 }
             } catch (Exception e) {
                 Console.WriteLine(e.Message);
+                throw;
             }
         }
 

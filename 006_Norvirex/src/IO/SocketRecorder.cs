@@ -6,7 +6,7 @@ namespace Norvirex.IO
 {
     /// <summary>
     /// Records traffic by wrapping a real socket. Every send or receive is also appended to files
-    /// in SaveDirectoryBase.
+    /// in the socket's own numbered folder under SaveDirectoryBase.
     /// </summary>
     class SocketRecorder
     {
@@ -59,7 +59,7 @@ namespace Norvirex.IO
         {
             /// <summary>
             /// Must be set before any recorder is created, otherwise the constructor throws
-            /// IOException. All recorders write into this same directory.
+            /// IOException. Each recorder writes into its own numbered folder there (1, 2, ...).
             /// </summary>
             public static IBrDirectoryInfo SaveDirectoryBase;
             private static int _dirNum = 0;
@@ -76,7 +76,7 @@ namespace Norvirex.IO
                 if (SaveDirectoryBase == null)
                     throw new System.IO.IOException("No Directory");
                 _dirNum ++;
-                SaveDirectory = SaveDirectoryBase;
+                SaveDirectory = SaveDirectoryBase.CreateNewFolder(_dirNum.ToString());
                 _socket = socket;
             }
             public void Connect(string hostName, int port) => _socket.Connect(hostName, port);

@@ -154,8 +154,8 @@ namespace Norvirex.Imaging
         }
 
         /// <summary>
-        /// Worker loop. An exception on any page ends the worker, and later pages are not
-        /// processed.
+        /// Worker loop. An exception on any page ends the worker, later pages are not processed,
+        /// and Terminate throws it.
         /// </summary>
         public void ImageProcessTask()
         {
@@ -196,6 +196,7 @@ namespace Norvirex.Imaging
             }
             catch (Exception ex) {
                 string p = ex.Message;
+                throw;
             }
             finally {
                 lock (_lockObj) _inProcessing = false;

@@ -40,6 +40,11 @@ namespace Installer.Tests.Core
             Assert.False(next.Enabled);
             eula.IsUserAgreed = true;
             Assert.Equal(CheckState.On, box.State);
+            // The command's own change events name the command as their sender.
+            object sender = null;
+            eula.NextCommand.PropertyChanged += (s, e) => sender = s;
+            eula.NextCommand.RaiseCanExecuteChanged();
+            Assert.Same(eula.NextCommand, sender);
 
             next.Click();
             app.Shown<PPViewModel>();

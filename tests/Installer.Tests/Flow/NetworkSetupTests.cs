@@ -157,6 +157,7 @@ namespace Installer.Tests.Flow
             Assert.Contains("\"PRODUCT_SERIES_NAME\":\"Contoso PX-1000\"", consents);
             var usageLog = app.WaitForFile(Path.Combine(app.VendorWebOut, "usage-log.jsonl"), "\"event.name\":\"search_device_ended\"");
             Assert.Contains($"\"device.serial_no\":\"{Serial}\"", usageLog);
+            Assert.Contains("\"search.device.name\":\"Contoso PX-1000\"", usageLog);
         }
 
         [Fact]

@@ -3,6 +3,12 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
 using Norvirex.Connection.Network.DataControlHttp;
@@ -126,6 +132,60 @@ namespace Installer.Tests.Http
             Assert.Equal(new[] { BrPaperSize.A4, BrPaperSize.Letter }, copy.ValidationGroup.LayoutAndPaperSizeValidation.Items2);
             Assert.Equal(new[] { BrLayout.Nup2in1, BrLayout.Nup4in1 }, copy.ValidationGroup.LayoutAndPaperSizeValidation.Items1);
             Assert.Equal(3, (await control.getDeviceCapabilities()).Count);
+        }
+
+        [Fact]
+        public async Task ACopyCapabilityThatNamesATypeTwiceIsAWrongResponseFormat()
+        {
+            var data = JsonNode.Parse(File.ReadAllText(DataFile));
+            var lines = data["https"]["copyCapability"].AsArray();
+            lines.Insert(lines.Select(l => (string)l).ToList().FindIndex(l => l.Contains("name=\"CopyQuality\"")), "<xs:simpleType name=\"ColorMode\"/>");
+            var file = Path.Combine(Path.GetTempPath(), "printer-" + Guid.NewGuid().ToString("N") + ".json");
+            File.WriteAllText(file, data.ToJsonString());
+            using var printer = new HttpsService(_data, file, 0);
+            printer.Start();
+            File.Delete(file);
+            var control = Current.CreatePhoenixControl(new BrSerioControlImpl.Config().setNodeName("127.0.0.1:" + printer.Port).setUsername("admin").setPassword("0000"));
+            _controls.Add(control);
+            await Assert.ThrowsAsync<BrPhoenixIOException>(() => control.getDeviceCapabilities());
+        }
+
+        [Fact]
+        public async Task AMultipartPartKeepsItsBinaryBody()
+        {
+            var body = new byte[] { 0x89, 0xFF, 0x00, 0x80, 0xC3, 0x28 };
+            var text = Encoding.ASCII.GetBytes("--b\r\nContent-Type: image/png\r\n\r\n").Concat(body).Concat(Encoding.ASCII.GetBytes("\r\n--b--\r\n"));
+            var content = new StreamContent(new MemoryStream(text.ToArray()));
+            content.Headers.ContentType = MediaTypeHeaderValue.Parse("multipart/mixed; boundary=b");
+            var part = Assert.IsType<BrMultipartContent>((await BrMultipartContents.Create(content)).Contents.Single());
+            Assert.Equal(body, part.ContentBody);
+        }
+
+        [Fact]
+        public async Task ARedirectIsNotFollowed()
+        {
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            var port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            using var server = new HttpListener();
+            server.Prefixes.Add($"http://127.0.0.1:{port}/");
+            server.Start();
+            _ = Task.Run(async () =>
+            {
+                while (server.IsListening)
+                {
+                    var context = await server.GetContextAsync();
+                    if (context.Request.Url.AbsolutePath != "/moved")
+                    {
+                        context.Response.Redirect("/moved");
+                    }
+                    context.Response.Close();
+                }
+            });
+            var request = new BrHttpRequestFactory(null).BuildGetRequest(new Uri($"http://127.0.0.1:{port}/first"));
+            var e = await Assert.ThrowsAsync<WebException>(() => request.Execute());
+            Assert.Equal(HttpStatusCode.Found, ((BrHttpWebResponse)e.Response).StatusCode);
         }
 
         [Fact]

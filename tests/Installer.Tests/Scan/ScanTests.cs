@@ -154,6 +154,21 @@ namespace Installer.Tests.Scan
         }
 
         [Fact]
+        public void APageThatCannotBeSavedMakesTerminateThrow()
+        {
+            var pages = new List<BrScanImage>();
+            ScanSession(new LoopbackScanClient(_scanner.Port), Folder("cache"), pages.Add, out _);
+            var gone = Folder("gone");
+            var processor = new BrScanImageProcessor(new BrScanImageProcessor.BrScanImageProcessorContext(), gone, (file, page) => { });
+            gone.Delete();
+            processor.AddImage(pages.Single());
+            processor.Start();
+
+            var error = Assert.Throws<AggregateException>(processor.Terminate);
+            Assert.IsType<DirectoryNotFoundException>(error.InnerException);
+        }
+
+        [Fact]
         public void ScanOfTheEmptiedFeederGivesNoPaper()
         {
             var cacheDir = Folder("cache");
@@ -179,9 +194,14 @@ namespace Installer.Tests.Scan
                 UseSocketMode("Record");
                 var recordedPages = new List<BrScanImage>();
                 var recordedStates = ScanSession(new LoopbackScanClient(_scanner.Port), Folder("cache1"), recordedPages.Add, out var recordedConfiguration);
+                // A second socket (the feeder is empty now) records in a folder of its own.
+                ScanSession(new LoopbackScanClient(_scanner.Port), Folder("cache3"), _ => { }, out _);
                 _scanner.Dispose();
+                var folders = Directory.GetDirectories(Path.Combine(_temp, "recorded")).Select(Path.GetFileName).OrderBy(int.Parse).ToArray();
+                Assert.Equal(2, folders.Length);
+                var first = Path.Combine("recorded", folders[0]);
 
-                SetStatic("Norvirex.IO.StubSocket+BrStubSocket", "ReceiveDataSetDir", recorded);
+                SetStatic("Norvirex.IO.StubSocket+BrStubSocket", "ReceiveDataSetDir", Folder(first));
                 SetStatic("Norvirex.IO.StubSocket+BrStubSocket", "SendDataCacheDir", sent);
                 UseSocketMode("Stub");
                 var replayedPages = new List<BrScanImage>();
@@ -195,7 +215,7 @@ namespace Installer.Tests.Scan
                 // The replay sent what the recorded session sent.
                 for (int i = 1; i <= 3; i++)
                 {
-                    Assert.Equal(File.ReadAllBytes(Path.Combine(_temp, "recorded", $"Send_{i}.basedata")), File.ReadAllBytes(Path.Combine(_temp, "sent", $"Send_{i}.created")));
+                    Assert.Equal(File.ReadAllBytes(Path.Combine(_temp, first, $"Send_{i}.basedata")), File.ReadAllBytes(Path.Combine(_temp, "sent", $"Send_{i}.created")));
                 }
             }
             finally

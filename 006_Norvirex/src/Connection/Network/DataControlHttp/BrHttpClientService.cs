@@ -61,7 +61,8 @@ namespace Norvirex.Connection.Network.DataControlHttp
                         {
                             ServerCertificateCustomValidationCallback = (message, cert, chain, error) => { return true; },
                             ClientCertificateOptions = ClientCertificateOption.Manual,
-                            PreAuthenticate = false,
+                            AllowAutoRedirect = context.AllowAutoRedirect,
+                            PreAuthenticate = context.PreAuthenticate,
                             SslProtocols = SslProtocols.None, 
                         };
 

@@ -183,11 +183,11 @@ namespace Norvirex.Connection.Network.DataControlHttp
 
             BrMultipartContents resultContents = new BrMultipartContents(streamContent.Headers);
             using (Stream inputStream = await streamContent.ReadAsStreamAsync().ConfigureAwait(false))
-            using (StreamReader streamReader = new StreamReader(inputStream, Encoding.UTF8))
+            using (StreamReader streamReader = new StreamReader(inputStream, Encoding.Latin1))
             {
-                // The whole body is decoded as UTF-8 and split on CRLF only. Part bodies are
-                // rebuilt from this text, so bytes that are not valid UTF-8 become replacement
-                // characters.
+                // The whole body is decoded as Latin-1, one character a byte, and split on CRLF
+                // only. Part bodies are rebuilt from this text with the same encoding, so every
+                // byte comes back as it was.
                 String[] lines = streamReader.ReadToEnd().Split(CRLF_SEPARATOR, StringSplitOptions.None);
 
                 String currentBoundary = BOUNDARY_HYPHEN + boundary;
@@ -299,7 +299,7 @@ namespace Norvirex.Connection.Network.DataControlHttp
                                 body.Append(CRLF + line);
                             }
                         }
-                        byte[] bodyBytes = Encoding.UTF8.GetBytes(body.ToString());
+                        byte[] bodyBytes = Encoding.Latin1.GetBytes(body.ToString());
 
                         memoryStream.Write(bodyBytes, 0, bodyBytes.Length);
                         // Rewind so the nested CreateProcess reads the body from the start.
