@@ -139,7 +139,7 @@ namespace Installer.Tests.MacApp
             return Process.Start(info);
         }
 
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -6,11 +6,11 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
+using Installer.Tests.MacApp;
 using Norvirex.Connection.Network.DataControlHttp;
 using Norvirex.DataControl;
 using Norvirex.Environment;
@@ -50,9 +50,9 @@ namespace Installer.Tests.Http
             _events.Add(serioEvent);
         }
 
-        private IBrPhoenixControl Control(string password = "0000")
+        private IBrPhoenixControl Control(string password = "0000", HttpsService printer = null)
         {
-            var control = Current.CreatePhoenixControl(new BrSerioControlImpl.Config().setNodeName("127.0.0.1:" + _printer.Port).setUsername("admin").setPassword(password));
+            var control = Current.CreatePhoenixControl(new BrSerioControlImpl.Config().setNodeName("127.0.0.1:" + (printer ?? _printer).Port).setUsername("admin").setPassword(password));
             _controls.Add(control);
             return control;
         }
@@ -145,9 +145,7 @@ namespace Installer.Tests.Http
             using var printer = new HttpsService(_data, file, 0);
             printer.Start();
             File.Delete(file);
-            var control = Current.CreatePhoenixControl(new BrSerioControlImpl.Config().setNodeName("127.0.0.1:" + printer.Port).setUsername("admin").setPassword("0000"));
-            _controls.Add(control);
-            await Assert.ThrowsAsync<BrPhoenixIOException>(() => control.getDeviceCapabilities());
+            await Assert.ThrowsAsync<BrPhoenixIOException>(() => Control(printer: printer).getDeviceCapabilities());
         }
 
         [Fact]
@@ -164,10 +162,7 @@ namespace Installer.Tests.Http
         [Fact]
         public async Task ARedirectIsNotFollowed()
         {
-            var free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            var port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            var port = AppProcess.FreePort();
             using var server = new HttpListener();
             server.Prefixes.Add($"http://127.0.0.1:{port}/");
             server.Start();
